@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using App42PHPMySqlWarp;
 using System.Collections;
 
 /// <summary>

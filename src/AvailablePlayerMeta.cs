@@ -14,6 +14,6 @@ public class AvailablePlayerMeta : MonoBehaviour {
 	/// </summary>
 	public void InviteButtonClicked()
 	{
-		Notification.GetComponent<NotifyingPlayerManager>().SetNotifyingPlayerPanel(this);
+		Notification.GetComponent<SetNotifyingPlayerManager>().SetNotifyingPlayerPanel(this);
 	}
 }

@@ -7,7 +7,6 @@ using com.shephertz.app42.paas.sdk.csharp.game;
 using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.log;
 using System.Collections.Generic;
-using Global;
 using SimpleJSON;
 using com.shephertz.app42.paas.sdk.csharp.upload;
 using System.Security.Cryptography.X509Certificates;
@@ -51,7 +50,7 @@ public class CloudServices : MonoBehaviour {
     // Use this for initialization
     void Start ()
     {
-		serviceAPI = new ServiceAPI(AppWarpContant.apiKey,AppWarpContant.secretKey);
+		serviceAPI = new ServiceAPI(GameConstants.appWarpApiKey,GameConstants.appWarpSecretKey);
 		userservice = serviceAPI.BuildUserService();
 		scoreBoardService = serviceAPI.BuildScoreBoardService();
 		storageService = serviceAPI.BuildStorageService();
