@@ -266,6 +266,7 @@ public class AppWarpServiceCallBacks
 
 			if (mode.Equals ("GetGolds")) {
 				double ChokerGolds = gameObj.GetScoreList () [1].value;
+				CalbckRspnsHldr.GetComponent<CloudServices>().GetChokerGoldsResponse ((int)ChokerGolds);
 			}
 			else if (mode.Equals ("SetGolds")) {
 				string scoreId = gameObj.GetScoreList () [1].scoreId;

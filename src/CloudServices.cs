@@ -87,18 +87,21 @@ public class CloudServices : MonoBehaviour {
 	{
 		print ("score lene b aya");
 		mode = "GetScore";
+		scoreBoardService.GetScoresByUser (GameName, chokerPlayer.GetPlayerUserName (), new AppWarpServiceCallBacks ().getUserMoneyCallbackObject (this.gameObject, mode));
 	}
 
 	public void GetPlayerGolds(mPlayer chokerPlayer)
 	{
 		print ("golds lene b aya");
 		mode = "GetGolds";
+		scoreBoardService.GetScoresByUser (GameName, chokerPlayer.GetPlayerUserName (), new AppWarpServiceCallBacks ().getUserMoneyCallbackObject (this.gameObject, mode));
 	}
 
 	public void GetPlayerLevel(mPlayer chokerPlayer)
 	{
 		print ("level lene b aya");
 		mode = "GetLevel";
+		scoreBoardService.GetScoresByUser (GameName, chokerPlayer.GetPlayerUserName (), new AppWarpServiceCallBacks ().getUserMoneyCallbackObject (this.gameObject, mode));
 	}
 
 	public void SetUserGoldsAndLevel (string gameName, string username , int golds , double level)
@@ -126,6 +129,7 @@ public class CloudServices : MonoBehaviour {
 		jsonToSend.Add ("ChokerTrophies", "0");
 		
 		string saveInappsData = MiniJSON.Json.Serialize (jsonToSend);
+		storageService.InsertJSONDocument (DB_Name, CollectionName, saveInappsData, new AppWarpServiceCallBacks ().getSetChokerInappsCallback (this));
 	}
 
 	public string GetUserRole(string username)
@@ -161,6 +165,7 @@ public class CloudServices : MonoBehaviour {
 
 	public void GetPlayerInAppsDataFromServer (mPlayer currentPlayer){
 		string PrimaryKey ="UserName";
+		storageService.FindDocumentByKeyValue (DB_Name, CollectionName, PrimaryKey, currentPlayer.GetPlayerUserName (), new AppWarpServiceCallBacks ().getChokerInappsCallbackObjects ());
 	}
 
 	// callback Method
@@ -233,6 +238,10 @@ public class CloudServices : MonoBehaviour {
 			scoreBoardService.SaveUserScore (GameName, UserBeingCreated.GetPlayerUserName (),UserBeingCreated.GetPlayerMoney(), new AppWarpServiceCallBacks ().getCreateUserCallbackObject(this.gameObject));
 
 		} else if(CreateUserDoneOperations == 1){
+			scoreBoardService.SaveUserScore (GameName, UserBeingCreated.GetPlayerUserName (), UserBeingCreated.GetPlayerGolds (), new AppWarpServiceCallBacks ().getCreateUserCallbackObject (this.gameObject));
+		} else if(CreateUserDoneOperations == 2){
+			scoreBoardService.SaveUserScore (GameName, UserBeingCreated.GetPlayerUserName (), UserBeingCreated.GetPlayerLevel (), new AppWarpServiceCallBacks ().getCreateUserCallbackObject (this.gameObject));
+		} else if(CreateUserDoneOperations == 3){
 			SaveUserDataInAppwarpDatabase ();
 		}
 		CreateUserDoneOperations++;

@@ -534,7 +534,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
 	public void ValidateCredentials ()
 	{
-
+		_CloudServicesReference.ValidateUser (_playerController._playerScript.GetPlayerUserName (), _playerController._playerScript.GetPassword ());
 	}
 
 	public void CredentialValidationResponse (bool isValid)

@@ -111,6 +111,9 @@ public class PlayButtonSceneManager : MonoBehaviour {
 
     void ValidateCredentials(string username,string password){
         print("going to game manager: " + username + "|");
+        Singleton<GameManagerNew>.instance._playerController._playerScript.SetPlayerUsername(username);
+        Singleton<GameManagerNew>.instance._playerController._playerScript.SetPassword(password);
+        Singleton<GameManagerNew>.instance.ValidateCredentials();
     }
 
     /// <summary>

@@ -49,6 +49,7 @@ public class PlayerOptionSceenManager : MonoBehaviour {
 		Singleton<GameManagerNew>.instance.MuteInternalSound ();
 		Singleton<GameManagerNew>.instance.hasJoinedRoom = false;
 		currentStake = "500/1K";
+		Singleton<GameManagerNew>.instance.currentStake = currentStake;
 		Singleton<GameManagerNew>.instance.CurrentSceneReference = this.gameObject;
 		ChokerMePlayerNew = GameObject.Find ("MePlayer").GetComponent<PlayerController> ()._playerScript;
 		LoadingRooms.SetActive (true);

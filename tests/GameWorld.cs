@@ -3,6 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using SmartFoxServer;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Requests;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -47,7 +50,8 @@ public abstract class GameWorld : IDisposable {
 		StartTitle (facebookUser);
 		Run ("PlayButtonScene RespondPlayButtonClick");
 		WaitUntil (() => Application.loadedLevelName == "PlayerOptions" && Logged ("ChokerExtension"));
-		Engine.Wait (0.2f);
+		// the lobby's labels follow the player's data once a second
+		Engine.Wait (1.1f);
 	}
 
 	protected string Run(string line){
@@ -78,7 +82,27 @@ public abstract class GameWorld : IDisposable {
 		Assert.DoesNotContain (Engine.Errors, line => line.Contains ("Exception") || line.Contains ("no receiver"));
 	}
 
+	/// <summary>
+	/// Another player on the same server: a plain client of the SmartFox stand-in, driven by the
+	/// test, logged in and in the lobby; its events are kept in Events.
+	/// </summary>
+	protected SmartFox OtherPlayer(string name){
+		SmartFox other = new SmartFox ();
+		bool inLobby = false;
+		other.AddEventListener (SFSEvent.CONNECTION, e => other.Send (new LoginRequest (name, "", "BasicExamples")));
+		other.AddEventListener (SFSEvent.LOGIN, e => other.Send (new JoinRoomRequest ("Lobby")));
+		other.AddEventListener (SFSEvent.ROOM_JOIN, e => inLobby = true);
+		other.Connect ("127.0.0.1", Server.Port);
+		WaitUntil (() => { other.ProcessEvents (); return inLobby; });
+		others.Add (other);
+		return other;
+	}
+
+	System.Collections.Generic.List<SmartFox> others = new System.Collections.Generic.List<SmartFox> ();
+
 	public void Dispose(){
+		foreach (SmartFox other in others)
+			other.Disconnect ();
 		Engine.Reset ();
 		if (Server != null)
 			Server.Stop ();

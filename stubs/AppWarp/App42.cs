@@ -1,4 +1,4 @@
-// Stand-in for the App42 cloud SDK (com.shephertz.app42.paas.sdk.csharp): users, score board, JSON storage and uploads kept in memory in this process; answers go synchronously to the callback.
+// Stand-in for the App42 cloud SDK (com.shephertz.app42.paas.sdk.csharp): users, score board, JSON storage and uploads kept in memory in this process; an asynchronous call is answered to its callback on the next frame, as the SDK answers from outside the game.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -7,6 +7,7 @@ using com.shephertz.app42.paas.sdk.csharp.log;
 using com.shephertz.app42.paas.sdk.csharp.storage;
 using com.shephertz.app42.paas.sdk.csharp.upload;
 using com.shephertz.app42.paas.sdk.csharp.user;
+using UnityEngine;
 
 namespace com.shephertz.app42.paas.sdk.csharp
 {
@@ -26,6 +27,35 @@ namespace com.shephertz.app42.paas.sdk.csharp
         }
         public int GetHttpErrorCode() { return httpErrorCode; }
         public int GetAppErrorCode() { return appErrorCode; }
+    }
+
+    // Runs the answers queued on earlier frames.
+    class App42StandInHook : MonoBehaviour
+    {
+        internal static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
+        static App42StandInHook hook;
+
+        internal static void Later(Action action)
+        {
+            if (hook == null)
+            {
+                GameObject g = new GameObject("App42StandIn");
+                DontDestroyOnLoad(g);
+                hook = g.AddComponent<App42StandInHook>();
+            }
+            pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
+        }
+
+        void Update()
+        {
+            List<Action> due = new List<Action>();
+            pending.RemoveAll(p => { if (p.Key < Time.frameCount) { due.Add(p.Value); return true; } return false; });
+            foreach (Action a in due)
+            {
+                try { a(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
     }
 
     public static class App42Log
@@ -58,6 +88,7 @@ namespace com.shephertz.app42.paas.sdk.csharp
         public static void Reset()
         {
             users.Clear(); scores.Clear(); documents.Clear(); files.Clear(); nextId = 0;
+            App42StandInHook.pending.Clear();
         }
 
         /// <summary>Test hook: stores a file for a user, as an upload would.</summary>
@@ -70,10 +101,13 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
         internal static void Answer(App42CallBack callBack, Func<object> work)
         {
-            object response;
-            try { response = work(); }
-            catch (App42Exception ex) { callBack.OnException(ex); return; }
-            callBack.OnSuccess(response);
+            App42StandInHook.Later(() =>
+            {
+                object response;
+                try { response = work(); }
+                catch (App42Exception ex) { callBack.OnException(ex); return; }
+                callBack.OnSuccess(response);
+            });
         }
 
         internal static App42Exception NotFound(string what, int appErrorCode)

@@ -192,7 +192,8 @@ namespace SmartFoxServer
 			if (r == null && name != null && int.TryParse(name, out id)) r = ById(id);
 			bool spect = (bool)m["spect"] && r != null && r.Game;
 			if (r == null) Error(c, "roomJoinError", "Room " + (name ?? m["id"].ToString()) + " does not exist", 19);
-			else if (r.Members.ContainsKey(c)) Error(c, "roomJoinError", "You are already in room " + r.Name, 21);
+			// a join that names the same room to leave first is a leave and a fresh join
+			else if (r.Members.ContainsKey(c) && ById(m["leave"]) != r) Error(c, "roomJoinError", "You are already in room " + r.Name, 21);
 			else if (r.Pass != "" && r.Pass != (string)m["pass"]) Error(c, "roomJoinError", "Wrong password for room " + r.Name, 20);
 			else if (!HasSeat(r, spect)) Error(c, "roomJoinError", "Room " + r.Name + " is full", 20);
 			else

@@ -231,10 +231,19 @@ namespace UnityEngine
                         else g.GetComponent<UISlider>().value = Math.Max(0, Math.Min(1, v));
                         return 0;
                     }
+                case "type":
+                    {
+                        GameObject g = words.Length == 3 ? Target(words[1]) : null;
+                        if (words.Length != 3) Print("usage: type <Object> <text>");
+                        else if (g == null) { }
+                        else if (g.GetComponent<UILabel>() == null) Print(g.name + " has no label");
+                        else g.GetComponent<UILabel>().text = words[2];
+                        return 0;
+                    }
                 case "add":
                     if (words.Length != 3) { Print("usage: add <Object> <Script>"); return 0; }
                     if (FindType(words[2]) == null) { Print("No script named '" + words[2] + "'"); return 0; }
-                    new GameObject(words[1]).AddComponent(words[2]);
+                    (GameObject.Find(words[1]) ?? new GameObject(words[1])).AddComponent(words[2]);
                     return 0;
             }
             if (words.Length < 2) { Print("Unknown command: " + line); return 0; }

@@ -114,7 +114,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
+        public static void Log(object message) { Engine.Print(message == null ? "Null" : message is float ? ((float)message).ToString("G7") : message is double ? ((double)message).ToString("G15") : message.ToString()); }
         public static void LogWarning(object message) { Engine.Print("Warning: " + (message == null ? "Null" : message.ToString())); }
         public static void LogError(object message) { Engine.Print("Error: " + (message == null ? "Null" : message.ToString())); }
         public static void LogException(Exception exception) { Engine.LogException(exception); }

@@ -1,0 +1,111 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The lobby: entering it (L1), stakes and buy-in (L2), help (L6), sound (L12) and the player's data
+/// on the server (S1).
+/// </summary>
+public class LobbyTests : GameWorld {
+
+	[Fact]
+	public void ANewPlayerIsSignedUpAndSeesRoomsPlayersAndTheTutorial(){
+		EnterLobby ("alice");
+		Assert.True (Logged ("alice done"));
+		Assert.Equal ("10,000", Text ("PlayerMeta/Money"));
+		Assert.Equal ("alice", Text ("PlayerMeta/Name"));
+		Assert.True (Find ("TutorialPanel").activeSelf);
+		Assert.Equal (2, Find ("RoomsPanel").GetComponent<addDynamically> ().CreatedRooms.Count);
+
+		Sfs2X.SmartFox bob = OtherPlayer ("bob");
+		Engine.Wait (0.3f);
+		Assert.NotNull (Find ("AvailablePlayers/bob"));
+		bob.Disconnect ();
+		Engine.Wait (0.3f);
+		Assert.Null (Find ("AvailablePlayers/bob"));
+
+		Run ("PlayerOptionScene RefreshAvialablePlayers");
+		Assert.True (Find ("RefreshButton").GetComponent<Spin> ().enabled);
+		Engine.Wait (3.1f);
+		Assert.False (Find ("RefreshButton").GetComponent<Spin> ().enabled);
+		AssertNoScriptErrors ();
+	}
+
+	[Fact]
+	public void AKnownPlayerLogsInWithTheMoneyTheServerKept(){
+		EnterLobby ("alice");
+		Me.SetChokerMoney (12345);
+		Manager.UpdateMoney ();
+		// the answer to SetPlayerData fetches the data back from the server
+		Me.SetChokerMoney (1);
+		WaitUntil (() => Me.GetPlayerMoney () == 12345);
+		Run ("quit");
+
+		Engine.Reset ();
+		Program.RegisterLevels ();
+		EnterLobby ("alice");
+		Assert.Equal (1, Engine.Log.Count (line => line.Contains ("Successfully logged in to lobby")));
+		Assert.False (Logged ("alice done"));
+		Assert.Equal ("12,345", Text ("PlayerMeta/Money"));
+		Assert.False (Find ("TutorialPanel") != null);
+	}
+
+	[Fact]
+	public void RefreshingRoomsReloadsTheLobbyAndListsThemAgain(){
+		EnterLobby ("alice");
+		Run ("PlayerOptionScene RefreshRooms");
+		WaitUntil (() => Find ("RoomsPanel") != null && Find ("RoomsPanel").GetComponent<addDynamically> ().CreatedRooms.Count == 2);
+		AssertNoScriptErrors ();
+	}
+
+	[Fact]
+	public void AStakeSetsTheBuyInRangeCappedAtThePlayersMoney(){
+		EnterLobby ("alice");
+		Run ("point Stake_25_50");
+		Run ("click");
+		Assert.Equal (25, Manager.currentStakeMinMoney);
+		Assert.Equal (50, Manager.currentStakeMaxMoney);
+		Assert.Equal (500, Manager.SelectedBuyIn);
+
+		Run ("point JoinButton");
+		Run ("click");
+		Assert.Equal ("500", Text ("BuyInPanel/LowAmount"));
+		Assert.Equal ("10000", Text ("BuyInPanel/HighAmount"));
+		Run ("slide Slider 0.25");
+		Assert.Equal ("2875", Text ("BuyInPanel/tobeSelected"));
+
+		Manager.SetIntegralBuyIn ("3/7");
+		Assert.Equal (10000000, Manager.SelectedBuyIn);
+	}
+
+	[Fact]
+	public void HelpPagesCycleBothWaysAndClose(){
+		EnterLobby ("alice");
+		Run ("PlayerOptionScene StartHelp");
+		Assert.True (Find ("H_Screen1").activeSelf);
+		Run ("HelpPanel HS1_L_Clicked");
+		Assert.True (Find ("H_Screen3").activeSelf);
+		Run ("HelpPanel HS3_R_Clicked");
+		Run ("HelpPanel HS1_R_Clicked");
+		Assert.True (Find ("H_Screen2").activeSelf && Find ("H_Screen1") == null);
+		Run ("HelpPanel CloseHelp");
+		Assert.Null (Find ("HelpPanel"));
+	}
+
+	[Fact]
+	public void MuteSilencesTheGameAndIsKeptAcrossLevels(){
+		EnterLobby ("alice");
+		Run ("point Volume");
+		Run ("click");
+		Assert.Equal (0f, Manager.GetComponent<AudioSource> ().volume);
+		Assert.Equal ("mute", Find ("Volume").GetComponent<UISprite> ().spriteName);
+
+		Run ("PlayerOptionScene RefreshRooms");
+		Engine.Wait (0.2f);
+		Assert.Equal ("mute", Find ("Volume").GetComponent<UISprite> ().spriteName);
+		Run ("point Volume");
+		Run ("click");
+		Assert.Equal (1f, Manager.GetComponent<AudioSource> ().volume);
+		Assert.Equal ("sound", Find ("Volume").GetComponent<UISprite> ().spriteName);
+	}
+}
