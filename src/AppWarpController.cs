@@ -12,9 +12,9 @@ using com.shephertz.app42.gaming.multiplayer.client.events;
 /// </summary>
 public class AppWarpController : MonoBehaviour {
 
-	// True from a successful room join until the room is left or the client disconnects; the
-	// Listener reads it on a lost connection.
-	public bool isInRoom;
+	// The game's rooms are SmartFox's (or the computer's table): the player is in one while the Game
+	// level is up. The Listener reads it on a lost connection.
+	public bool isInRoom { get { return Application.loadedLevelName.Equals ("Game"); } }
 	private string joinedRoomID;
 
 	void Start () {
@@ -99,12 +99,10 @@ public class AppWarpController : MonoBehaviour {
 
 	// The player's role takes over once in the room (a spectator asks for the room's players).
 	public void OnJoinedRoom () {
-		isInRoom = true;
 		Manager._playerController._playerScript.CallbackManager ();
 	}
 
 	public void onLeaveRoomDone () {
-		isInRoom = false;
 		joinedRoomID = null;
 		Manager.onLeaveRoomDone ();
 	}
@@ -160,7 +158,6 @@ public class AppWarpController : MonoBehaviour {
 	}
 
 	public void Disconnect () {
-		isInRoom = false;
 		joinedRoomID = null;
 		WarpClient.GetInstance ().Disconnect ();
 	}

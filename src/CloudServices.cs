@@ -204,6 +204,7 @@ public class CloudServices : MonoBehaviour {
 
 	public void GetChokerLevelResponse (double level)
 	{
+		CurrentPlayer.SetChokerLevel ((int)level);
 		DoneAsynchronousOperations ();
 	}
 

@@ -201,13 +201,13 @@ public class YouPlayerDetailMeta : MonoBehaviour {
 			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 1000;
 			Score.text = string.Format ("{0:n1}", numberToDisplay) + "K";
 		}			
-		else if (chokerPlayer.GetPlayerMoney () >= 1000000 && chokerPlayer.GetPlayerMoney () < 100000000) {//1M to 99M
+		else if (chokerPlayer.GetPlayerMoney () >= 1000000 && chokerPlayer.GetPlayerMoney () < 1000000000) {//1M to 999M
 			// 2,500,000 shows "2.5M".
 			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 1000000;
 			Score.text = string.Format ("{0:n1}", numberToDisplay) + "M";
 		}			
-		else if (chokerPlayer.GetPlayerMoney () >= 100000000) {		//greater than 100M
-			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 100000000;
+		else if (chokerPlayer.GetPlayerMoney () >= 1000000000) {		//1B and more
+			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 1000000000;
 			Score.text = string.Format ("{0:n1}", numberToDisplay) + "B";
 		}			
 		else {

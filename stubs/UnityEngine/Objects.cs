@@ -97,14 +97,19 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
-        // Active objects only; a path "a/b/c" is looked up by its last part.
+        // Active objects only; in a path "a/b/c" the last part is the name and the parts before it its nearest parents.
         public static GameObject Find(string name)
         {
             if (name == null) return null;
-            string n = name.TrimEnd('/');
-            int i = n.LastIndexOf('/');
-            if (i >= 0) n = n.Substring(i + 1);
-            foreach (GameObject g in Engine.objects) if (!g.destroyed && g.name == n && g.activeInHierarchy) return g;
+            string[] parts = name.Trim('/').Split('/');
+            foreach (GameObject g in Engine.objects)
+            {
+                if (g.destroyed || g.name != parts[parts.Length - 1] || !g.activeInHierarchy) continue;
+                Transform t = g.transform.parent;
+                int i = parts.Length - 2;
+                while (i >= 0 && t != null && t.name == parts[i]) { t = t.parent; i--; }
+                if (i < 0) return g;
+            }
             return null;
         }
     }
