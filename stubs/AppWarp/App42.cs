@@ -29,34 +29,6 @@ namespace com.shephertz.app42.paas.sdk.csharp
         public int GetAppErrorCode() { return appErrorCode; }
     }
 
-    // Runs the answers queued on earlier frames.
-    class App42StandInHook : MonoBehaviour
-    {
-        internal static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
-        static App42StandInHook hook;
-
-        internal static void Later(Action action)
-        {
-            if (hook == null)
-            {
-                GameObject g = new GameObject("App42StandIn");
-                DontDestroyOnLoad(g);
-                hook = g.AddComponent<App42StandInHook>();
-            }
-            pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        void Update()
-        {
-            List<Action> due = new List<Action>();
-            pending.RemoveAll(p => { if (p.Key < Time.frameCount) { due.Add(p.Value); return true; } return false; });
-            foreach (Action a in due)
-            {
-                try { a(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
-    }
 
     public static class App42Log
     {
@@ -88,7 +60,6 @@ namespace com.shephertz.app42.paas.sdk.csharp
         public static void Reset()
         {
             users.Clear(); scores.Clear(); documents.Clear(); files.Clear(); nextId = 0;
-            App42StandInHook.pending.Clear();
         }
 
         /// <summary>Test hook: stores a file for a user, as an upload would.</summary>
@@ -101,7 +72,7 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
         internal static void Answer(App42CallBack callBack, Func<object> work)
         {
-            App42StandInHook.Later(() =>
+            Engine.NextFrame(() =>
             {
                 object response;
                 try { response = work(); }

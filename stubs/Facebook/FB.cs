@@ -11,35 +11,6 @@ namespace Facebook
     public delegate void FacebookDelegate(FBResult result);
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isGameShown);
-
-    // Runs the SDK's answers on the frame after the call, as the SDK answers from outside the game.
-    class FacebookStandInHook : MonoBehaviour
-    {
-        internal static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
-        static FacebookStandInHook hook;
-
-        internal static void Later(Action action)
-        {
-            if (hook == null)
-            {
-                GameObject g = new GameObject("FacebookStandIn");
-                DontDestroyOnLoad(g);
-                hook = g.AddComponent<FacebookStandInHook>();
-            }
-            pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        void Update()
-        {
-            List<Action> due = new List<Action>();
-            pending.RemoveAll(p => { if (p.Key < Time.frameCount) { due.Add(p.Value); return true; } return false; });
-            foreach (Action a in due)
-            {
-                try { a(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
-    }
 }
 
 public class FBResult
@@ -78,19 +49,18 @@ public static class FB
         IsLoggedIn = false;
         UserId = "";
         requests = 0;
-        FacebookStandInHook.pending.Clear();
     }
 
     public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
     {
         Debug.Log("[FB] Init");
-        FacebookStandInHook.Later(() => { Debug.Log("[FB] Init done"); if (onInitComplete != null) onInitComplete(); });
+        Engine.NextFrame(() => { Debug.Log("[FB] Init done"); if (onInitComplete != null) onInitComplete(); });
     }
 
     public static void Login(string scope, FacebookDelegate callback)
     {
         Debug.Log("[FB] Login (" + scope + ")");
-        FacebookStandInHook.Later(() =>
+        Engine.NextFrame(() =>
         {
             string user = StandInUser;
             IsLoggedIn = user != "";
@@ -106,7 +76,7 @@ public static class FB
     public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
         Debug.Log("[FB] API " + method + " " + query);
-        FacebookStandInHook.Later(() => Answer("API " + query, callback, Graph(query)));
+        Engine.NextFrame(() => Answer("API " + query, callback, Graph(query)));
     }
 
     static FBResult Graph(string query)
@@ -137,7 +107,7 @@ public static class FB
         Debug.Log("[FB] AppRequest \"" + message + "\" to " + (to == null ? "(friend selector)" : string.Join(",", to)));
         string request = (++requests).ToString();
         List<object> recipients = new List<object>(to ?? new string[0]);
-        FacebookStandInHook.Later(() => Answer("AppRequest", callback, new FBResult(Json("request", request, "to", recipients))));
+        Engine.NextFrame(() => Answer("AppRequest", callback, new FBResult(Json("request", request, "to", recipients))));
     }
 
     // A feed dialog: logged and answered as posted.
@@ -146,7 +116,7 @@ public static class FB
     {
         Debug.Log("[FB] Feed \"" + linkName + "\" " + linkCaption + " " + link + " " + picture);
         string post = UserId + "_" + (++requests);
-        FacebookStandInHook.Later(() => Answer("Feed", callback, new FBResult(Json("id", post))));
+        Engine.NextFrame(() => Answer("Feed", callback, new FBResult(Json("id", post))));
     }
 
     static void Answer(string what, FacebookDelegate callback, FBResult result)

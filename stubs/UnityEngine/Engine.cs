@@ -54,7 +54,7 @@ namespace UnityEngine
                 foreach (Component c in g.components) c.destroyed = true;
                 g.destroyed = true;
             }
-            objects.Clear(); levels.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear();
+            objects.Clear(); levels.Clear(); answers.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear();
             pendingLevel = null; buildDepth = 0; pendingBuild = new List<Component>();
             time = 0; frameCount = 0; timeScale = 1; loadedLevel = "";
             screenWidth = 1024; screenHeight = 768; quitRequested = false; quitDone = false;
@@ -63,6 +63,21 @@ namespace UnityEngine
             PlayerPrefs.values.Clear(); Resources.loaded.Clear();
             Random.seed = 0;
             lock (Log) { Log.Clear(); Errors.Clear(); }
+        }
+
+        // What an outside service answers comes on the next frame: the SDK stand-ins queue their answers here.
+        static readonly List<KeyValuePair<int, Action>> answers = new List<KeyValuePair<int, Action>>();
+        internal static void NextFrame(Action answer) { answers.Add(new KeyValuePair<int, Action>(frameCount, answer)); }
+
+        static void RunAnswers()
+        {
+            List<Action> due = new List<Action>();
+            answers.RemoveAll(p => { if (p.Key < frameCount) { due.Add(p.Value); return true; } return false; });
+            foreach (Action a in due)
+            {
+                try { a(); }
+                catch (Exception e) { LogException(e); }
+            }
         }
 
         public static void Seed(int seed) { Random.seed = seed; }
@@ -104,6 +119,7 @@ namespace UnityEngine
                 Behaviour b = c as MonoBehaviour;
                 if (b != null && !b.destroyed && b.live && !b.started) { b.started = true; CallLife(b, "Start"); }
             }
+            RunAnswers();
             foreach (string pass in new[] { "Update", "FixedUpdate", "LateUpdate" })
                 foreach (Component c in snap)
                 {
