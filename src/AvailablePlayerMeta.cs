@@ -10,10 +10,14 @@ public class AvailablePlayerMeta : MonoBehaviour {
 	public GameObject Trophies;
 
 	/// <summary>
-	/// Passes this whole card, so the panel can read the fields above.
+	/// Opens the buy-in panel for the invitation; this whole card goes with it, so the notifying
+	/// panel can read the fields above.
 	/// </summary>
 	public void InviteButtonClicked()
 	{
-		Notification.GetComponent<SetNotifyingPlayerManager>().SetNotifyingPlayerPanel(this);
+		GameManagerNew gm = GameManagerNew.instance;
+		gm.invitedPlayerName = Username.GetComponent<UILabel>().text;
+		gm.ShowSelectedBuyIn.SetActive(true);
+		gm.ShowSelectedBuyIn.GetComponent<BuyIn_Manager>().GetSelectedBuyIn(gm.invitedPlayerName, "CreateAndJoin", gm.currentStake, this, gm.CurrentSceneReference.GetComponent<PlayerOptionSceenManager>().GiveInvitationInternal, null);
 	}
 }

@@ -367,7 +367,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 		else{
 
 			CurrentRoomID = roomID;
-			_appwarpController.JoinRoom (CurrentRoomID);
+			_SmartFoxManager.SitInRoom ();
 		}
 	}
 
@@ -516,11 +516,13 @@ public class GameManagerNew : Singleton<GameManagerNew>
 	public void OnUnsubscribedLobbyDone ()
 	{
 		// Leaving the lobby is asynchronous; this callback is where computer and dummy games
-		// actually start, based on the mode set before LeaveLobby.
+		// actually start, and a spectator joins the room, based on the mode set before LeaveLobby.
 		if (_currentGamePlayType.Equals (GamePlayType.Computer)) {
 			LoadScreen ("Game");
 		} else if (_currentGamePlayType.Equals (GamePlayType.Dummy)) {
 			this.PlayWithDummy("Muller Nesson");
+		} else if (_currentGamePlayType.Equals (GamePlayType.Spectator)) {
+			_SmartFoxManager.SpectateRoom (CurrentRoomID);
 		}
 	}
 

@@ -102,6 +102,8 @@ public partial class SmartFox_Manager : MonoBehaviour {
 						if (nextTurn.Equals (GameManagerNew.instance._playerController._playerScript.GetPlayerUserName ())) {
 							GameManagerNew.instance.MessageReceived (GameManagerNew.instance.invitedPlayerName, ((UserVariable)room.GetVariable ("move")).Value.ToString ());
 							Debug.Log ("move changed");
+						} else if (IsSpectating ()) {
+							SpectatorMove (((UserVariable)room.GetVariable ("move")).Value.ToString ());
 						}
 					}
 				}
@@ -308,19 +310,21 @@ public partial class SmartFox_Manager : MonoBehaviour {
 		GameManagerNew.instance.CurrentRoomID = roomID;
 	}
 	public void SpectateRoom(string roomID){
-		SFS_Instance.Send(new LoginRequest(username,password, LoginZoneName));
+		SFS_Instance.Send(new JoinRoomRequest(roomID, string.Empty, null, true));
 	}
 	void OnRoomLeft (BaseEvent e){
 		User leftUser = (User)e.Params["user"];
 		Room roomLeft=(Room)e.Params["room"];
 
 		if(leftUser.Name.Equals(GameManagerNew.instance._playerController._playerScript.GetPlayerUserName()) && roomLeft.Name.Equals(LobbyRoomName)){
-			if(GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Computer) || GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Dummy)){
+			if(GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Computer) || GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Dummy) || IsSpectating()){
 				GameManagerNew.instance.OnUnsubscribedLobbyDone ();
 				return;
 			}
 		}
 		if (!roomLeft.Name.Equals (LobbyRoomName)) {
+			if (SpectatorLeft (leftUser, roomLeft))
+				return;
 			if (roomLeft.UserCount > 0 && Application.loadedLevelName.Equals("Game")) {
 				if(leftUser.Name.Equals(GameManagerNew.instance._playerController._playerScript.GetPlayerUserName())){
 					GameObject.Find("GameScene").GetComponent<GameSceneManager>().myGame.GetComponent<CurrentGame> ().CheckMateHandler (-GameManagerNew.instance._playerController._playerScript.PlayerNumber);
@@ -352,6 +356,10 @@ public partial class SmartFox_Manager : MonoBehaviour {
 			List<RoomVariable> listOfVars = new List<RoomVariable> ();
 			RoomVariable buyin, isReady;
 			User currentRoomUser = room.GetUserByName (GameManagerNew.instance._playerController._playerScript.GetPlayerUserName ());
+			if (currentRoomUser.IsSpectator) {
+				SpectatorJoined (room);
+				return;
+			}
 			if (currentRoomUser.PlayerId == 1) {
 					isReady = new SFSRoomVariable ("IsPlayer1Ready", true);
 					buyin = new SFSRoomVariable ("Player1Buyin", GameManagerNew.instance.SelectedBuyIn);

@@ -63,8 +63,15 @@ public static class GameLevel {
 		scene.FurtherTutorials = tutorials.gameObject;
 		tutorials.TutorialBackground = Scene.Sprite ("TutorialBackground", tutorials.gameObject, "tutorialBackground", false);
 		tutorials.tutorials = new GameObject[9];
-		for (int i = 0; i < tutorials.tutorials.Length; i++)
+		// Steps 1-5 and 7 go on with a click, step 8 starts the tutorial's chess game; step 6 stays up
+		// while the player places, step 9 is the end.
+		for (int i = 0; i < tutorials.tutorials.Length; i++) {
 			tutorials.tutorials [i] = Scene.Sprite ("Tutorial" + (i + 1), tutorials.gameObject, "tutorial" + (i + 1), false);
+			if (i < 5 || i == 6)
+				Scene.Button ("Next", tutorials.tutorials [i], tutorials, "ShowNextTutorial");
+			if (i == 7)
+				Scene.Button ("Play", tutorials.tutorials [i], tutorials, "LoadTutorialGame");
+		}
 
 		notificationController notifications = Scene.Make<notificationController> ("NotificationController", root);
 		scene.NotificationController = notifications.gameObject;

@@ -72,7 +72,7 @@ public static class LobbyLevel {
 		Scene.Button ("Hard", levels.LevelManagerScreen, scene, "PlayWithComputer", "hard");
 		scene.NotificationPanel = levels.gameObject;
 
-		// The store: three tabs, opened on the tab CartElement names.
+		// The store: three tabs, opened on the tab CartElement names; a button per pack of MyAssetStore.
 		CartManager cart = Scene.Make<CartManager> ("CartPanel", root, false);
 		GameObject c = cart.gameObject;
 		cart.PlayerOptionSceneManagerObject = scene;
@@ -82,11 +82,11 @@ public static class LobbyLevel {
 		Scene.Button ("SelectPremiumPurchases", cart.StoreButtons, cart, "SelectPremiumPurchases");
 		Scene.Button ("CloseCart", c, cart, "CloseCart");
 		cart.Coins = Scene.Make ("Coins", c, false);
-		foreach (string coins in new string[]{ "5000", "10000", "50000" })
-			Scene.Button ("Coins_" + coins, cart.Coins, cart, "AddCoins", coins);
+		foreach (int coins in Soomla.Store.Choker.MyAssetStore.CoinAmounts)
+			Scene.Button ("Coins_" + coins, cart.Coins, cart, "AddCoins", coins.ToString ());
 		cart.Golds = Scene.Make ("Golds", c, false);
-		foreach (string golds in new string[]{ "10", "50", "100" })
-			Scene.Button ("Golds_" + golds, cart.Golds, cart, "AddGolds", golds);
+		foreach (int golds in Soomla.Store.Choker.MyAssetStore.GoldAmounts)
+			Scene.Button ("Golds_" + golds, cart.Golds, cart, "AddGolds", golds.ToString ());
 		cart.PremiumPurchases = Scene.Make ("PremiumPurchases", c);
 		Scene.Button ("AddTime", cart.PremiumPurchases, cart, "AddTime");
 		Scene.Button ("AddTakeback", cart.PremiumPurchases, cart, "AddTakeback");
@@ -113,6 +113,8 @@ public static class LobbyLevel {
 		buyIn.SceneManagerObject = root;
 		buyIn.CantJoinRoom = cantJoin;
 		buyIn.NotifyingPlayerPanel = notifying.gameObject;
+		// The panel an invitation's Invite opens (AvailablePlayerMeta).
+		gm.ShowSelectedBuyIn = b;
 		Scene.Button ("Join", b, buyIn, "JoinRoom");
 		Scene.Button ("CreateAndJoin", b, buyIn, "CreateAndJoinRoom");
 		Scene.Button ("Close", b, buyIn, "CloseBuyInManager");

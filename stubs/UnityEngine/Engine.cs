@@ -108,11 +108,6 @@ namespace UnityEngine
             time += 0.02 * timeScale;
             mouseDown = clickPending;
             clickPending = false;
-            if (mouseDown)
-            {
-                GameObject hit = HitObject();
-                if (hit != null) Send(hit, "OnClick", null, false, false);
-            }
             List<Component> snap = AllComponents();
             foreach (Component c in snap)
             {
@@ -126,6 +121,12 @@ namespace UnityEngine
                     Behaviour b = c as MonoBehaviour;
                     if (b != null && !b.destroyed && b.live && b.started) CallLife(b, pass);
                 }
+            // NGUI's OnClick comes with the button's release, after the frame's scripts saw the press
+            if (mouseDown)
+            {
+                GameObject hit = HitObject();
+                if (hit != null) Send(hit, "OnClick", null, false, false);
+            }
             RunInvokes();
             RunRoutines();
             inGui = true;

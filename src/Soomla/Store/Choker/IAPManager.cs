@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Soomla.Store.Choker
 {
 	/// <summary>
-	/// Sets up the store and subscribes handlers that only log store events.
+	/// Sets up the store and subscribes handlers that log store events; a market purchase adds the cart's amount.
 	/// </summary>
 	public class IAPManager : MonoBehaviour { 
 		void Start ()
@@ -68,6 +68,10 @@ namespace Soomla.Store.Choker
 		public void OnMarketPurchase (PurchasableVirtualItem pvi, string name, Dictionary<string, string> dict)
 		{
 			Debug.Log ("SoomlaMessage: OnMarketPurchase" + pvi.ItemId);
+			PlayerOptionSceenManager cart = GetComponent<GameManagerNew> ().CurrentSceneReference.GetComponent<PlayerOptionSceenManager> ();
+			cart.CartConfirmationNotification.SetActive (true);
+			if (pvi.ItemId.StartsWith ("Soomla_IAP_GOLDBARS_")) GetComponent<GameManagerNew> ().UpdatePlayerGolds (cart.AddedGolds);
+			else GetComponent<GameManagerNew> ().UpdatePlayerCoins (cart.AddedCoins);
 		}
 		
 		public void OnMarketPurchaseCancelled (PurchasableVirtualItem pvi)
