@@ -1,5 +1,7 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
+using MiniJSON;
 
 /// <summary>
 /// Runs the level "Game": starts the game the play type asks for on myGame, fills the two player
@@ -52,6 +54,9 @@ public class GameSceneManager : MonoBehaviour {
 		GameManagerNew gm = Singleton<GameManagerNew>.instance;
 		gm._GameSceneManagerComponent = this;
 		gm.DidGameEndDueToNetworkError = false;
+		// Every game's chess round starts from the two kings and pawns; the placements add to them.
+		if (gm._currentGamePlayType != GameManagerNew.GamePlayType.Spectator)
+			gm.PlayersPlacedPieces = "wpe2;wKe1;bpe7;bKe8;";
 		isTutorial = gm.isTutorial;
 		// The opening call is the stake's small amount and a raise its big one.
 		callMoney = gm.currentStakeMinMoney;
@@ -101,12 +106,72 @@ public class GameSceneManager : MonoBehaviour {
 		YouPlayerPanel.GetComponent<YouPlayerDetailMeta> ().SetPlayerData (Singleton<GameManagerNew>.instance.OpponentChokerPlayer._playerScript);
 	}
 
+	mPlayer SpecPlayer(int n){
+		GameManagerNew gm = Singleton<GameManagerNew>.instance;
+		return (n == 1 ? gm.SpecPlayer1 : gm.SpecPlayer2).GetComponent<mPlayer> ();
+	}
+
+	/// <summary>
+	/// A spectator's view: player 1 on the own panel, player 2 on the other, and the state so far
+	/// from the room's last move: cards shown and spent, the pieces on the board, stacks and pot.
+	/// </summary>
 	void ShowSpectatorView(){
 		GameManagerNew gm = Singleton<GameManagerNew>.instance;
 		RealPlayerButtons.SetActive (false);
 		SpectateButtons.SetActive (true);
-		MePlayerPanel.GetComponent<MePlayerMeta> ().SetPlayerData (gm.SpecPlayer1.GetComponent<mPlayer> ());
-		YouPlayerPanel.GetComponent<YouPlayerDetailMeta> ().SetPlayerData (gm.SpecPlayer2.GetComponent<mPlayer> ());
+		myGame.AddComponent<_Spectator> ().SetPlayers (SpecPlayer (1), SpecPlayer (2));
+		MePlayerPanel.GetComponent<MePlayerMeta> ().SetPlayerData (SpecPlayer (1));
+		YouPlayerPanel.GetComponent<YouPlayerDetailMeta> ().SetPlayerData (SpecPlayer (2));
+		Dictionary<string, object> state = Json.Deserialize (gm.RoomDataForSpectator) as Dictionary<string, object>;
+		if (state != null) {
+			DeckHandler deck = Deck.GetComponent<DeckHandler> ();
+			deck.MyCardIndexer = deck.OpponentCardIndexer = Convert.ToInt32 (state ["shownCards"]);
+			deck.ShowCardsTillIndex (deck.MyCardIndexer);
+			List<object> spent1 = state ["Player1RemovedCards"] as List<object>, spent2 = state ["Player2RemovedCards"] as List<object>;
+			// a chess move: every card went into the placement round
+			if (spent1 == null && Convert.ToString (state ["CurrentMove"]).Contains (";"))
+				spent1 = spent2 = new List<object> { 0, 0, 0, 0, 0 };
+			if (spent1 != null)
+				deck.DestroySelective (spent1, spent2);
+			gm.PlayersPlacedPieces = Convert.ToString (state ["PlayersPlacedPieces"]);
+			ShowStacks (state);
+		}
+		GameObject.Find ("Script2").SendMessage ("InitiateGame", -1);
+		if (SpecPlayer (2).GetPlayerUserName () == string.Empty)
+			SeatFreed (string.Empty);
+	}
+
+	void ShowStacks(Dictionary<string, object> state){
+		SpecPlayer (1).SetChokerMoney (Convert.ToDouble (state ["Player1Money"]));
+		SpecPlayer (2).SetChokerMoney (Convert.ToDouble (state ["Player2Money"]));
+		TotalPotMoney = Convert.ToDouble (state ["PotMoney"]);
+		UpdateLabels ();
+	}
+
+	/// <summary>
+	/// A move in the spectated room (the room variable "move"): its sender is the player whose turn
+	/// it does not give; the spectator applies it, then takes the stacks and pot it carries.
+	/// </summary>
+	public void SpectatorMove(string move){
+		Dictionary<string, object> state = Json.Deserialize (move) as Dictionary<string, object>;
+		_Spectator spectator = myGame.GetComponent<_Spectator> ();
+		if (state == null || spectator == null)
+			return;
+		string sender = SpecPlayer (SpecPlayer (1).GetPlayerUserName ().Equals (state ["TurnOfPlayer"]) ? 2 : 1).GetPlayerUserName ();
+		Debug.Log ("Spectator: " + sender + " played " + state ["CurrentMove"]);
+		GameObject.Find ("Script2").SendMessage ("SetPromotedPiece", Convert.ToString (state ["PromotedPiece"]));
+		spectator.MessageManager (sender, Convert.ToString (state ["CurrentMove"]));
+		ShowStacks (state);
+	}
+
+	/// <summary>
+	/// A player left the spectated room: the chair shows the free seat, the other panel the player
+	/// who stays.
+	/// </summary>
+	public void SeatFreed(string leftName){
+		YouPlayerPanel.GetComponent<YouPlayerDetailMeta> ().SetPlayerData (SpecPlayer (SpecPlayer (1).GetPlayerUserName ().Equals (leftName) ? 2 : 1));
+		MePlayerPanel.SetActive (false);
+		ChairPanel.SetActive (true);
 	}
 
 	bool IsMyPokerTurn(){
@@ -190,9 +255,12 @@ public class GameSceneManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A spectator takes the free seat: the buy-in panel of this room, whose Join seats the player.
+	/// A spectator takes the free seat (the chair shows it): the buy-in panel of this room, whose
+	/// Join seats the player.
 	/// </summary>
 	public void SitSpectator(){
+		if (!ChairPanel.activeSelf)
+			return;
 		BuyInPanel.SetActive (true);
 		BuyInPanel.GetComponent<BuyIn_Manager> ().SetBuyInFromRoom ();
 	}

@@ -6,35 +6,7 @@ using Xunit;
 /// The Game level against the computer and a table's dummy: the poker round (G1), the placement
 /// round (G2), joining a table (L3) and playing the computer (L4).
 /// </summary>
-public class GameTests : GameWorld {
-
-	GameSceneManager Scene { get { return Find ("GameScene").GetComponent<GameSceneManager> (); } }
-	DeckHandler Deck { get { return Scene.Deck.GetComponent<DeckHandler> (); } }
-	GameState State {
-		get {
-			CurrentGame game = Find ("GameScene") == null ? null : Scene.myGame.GetComponent<CurrentGame> ();
-			return game == null ? null : game.currentState;
-		}
-	}
-
-	void PlayComputer(){
-		EnterLobby ("alice");
-		Run ("PlayerOptionScene SkipTutorial");
-		Run ("PlayerOptionScene PlaywithComputer");
-		Assert.True (Find ("LevelManagerScreen").activeSelf);
-		Run ("point Easy");
-		Run ("click");
-		WaitUntil (() => Application.loadedLevelName == "Game" && State != null);
-		Engine.Wait (3.1f);
-	}
-
-	void CallUntilPlacement(){
-		WaitUntil (() => {
-			if (State is PokerState && State.isMyTurn)
-				Run ("GameScene CallClicked");
-			return State is PiecePlaceState;
-		});
-	}
+public class GameTests : GameRound {
 
 	[Fact]
 	public void PlayingTheComputerDealsTwoCardsEachAndGivesThePlayerTheFirstTurn(){
@@ -141,33 +113,6 @@ public class GameTests : GameWorld {
 		AssertNoScriptErrors ();
 	}
 
-	Color Hover(string square){
-		Run ("point " + square);
-		Engine.Wait (0.05f);
-		GameObject plane = Find (square);
-		Assert.True (plane.GetComponent<MeshRenderer> ().enabled);
-		return plane.GetComponent<MeshRenderer> ().material.color;
-	}
-
-	[Fact]
-	public void AfterFivePlacementsEachTheChessRoundIsAskedFor(){
-		PlayComputer ();
-		CallUntilPlacement ();
-		string[] squares = { "a2", "b2", "c2", "d2", "f2" };
-		for (int i = 0; i < 5; i++) {
-			WaitUntil (() => State.isMyTurn && ((PiecePlaceState)State).myPiecesPlaced == i);
-			GameObject card = Deck.myCards.First (c => c != null);
-			card.name = "wp";
-			Run ("point wp");
-			Run ("click");
-			Hover ("Square_" + squares [i]);
-			Run ("click");
-		}
-		WaitUntil (() => State is PlayGame);
-		Assert.Equal (5, Manager.PlayersPlacedPieces.Split (';').Count (p => p.StartsWith ("b")) - 2);
-		Assert.True (Logged ("[tween] TweenPosition CameraSide"));
-		AssertNoScriptErrors ();
-	}
 
 	[Fact]
 	public void JoiningATableHoldsTheBuyInBackAndPlaysItsDummy(){
