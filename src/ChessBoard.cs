@@ -245,7 +245,7 @@ public class ChessBoard : MonoBehaviour
 		GameManagerNew gm=Singleton<GameManagerNew>.instance;
 		if(gm._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator))
 		{
-			_Spectator spectator=gm._playerController._playerScript as _Spectator;
+			_Spectator spectator=Scene()==null?null:Scene().myGame.GetComponent<_Spectator>();
 			if(spectator!=null)
 			{
 				spectator.CheckMateHandler(mover);

@@ -383,7 +383,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 	public void RoomJoined ()
 	{
 		// Guards against deducting the buy-in twice when both the joining and inviting side report
-		// the join; it is cleared only after a win in UpdateMoney.
+		// the join; it is cleared when UpdateMoney applies the game's result.
 		if (!hasJoinedRoom) {
 			ActualMoney = _playerController._playerScript.GetPlayerMoney ();
 			ActualMoney = ActualMoney - SelectedBuyIn;
@@ -813,6 +813,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
 			} else { // if game ended with lost
 				_playerController._playerScript.SetChokerLevel (_playerController._playerScript.GetPlayerLevel () - 10);
+				hasJoinedRoom = false;
 			}	
 
 		} else { // due to some error game ended so, do not update the parameters
