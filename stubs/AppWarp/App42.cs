@@ -19,16 +19,8 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
     public class App42Exception : Exception
     {
-        private readonly int httpErrorCode, appErrorCode;
-        public App42Exception(string message, int httpErrorCode, int appErrorCode) : base(message)
-        {
-            this.httpErrorCode = httpErrorCode;
-            this.appErrorCode = appErrorCode;
-        }
-        public int GetHttpErrorCode() { return httpErrorCode; }
-        public int GetAppErrorCode() { return appErrorCode; }
+        public App42Exception(string message) : base(message) { }
     }
-
 
     public static class App42Log
     {
@@ -81,10 +73,6 @@ namespace com.shephertz.app42.paas.sdk.csharp
             });
         }
 
-        internal static App42Exception NotFound(string what, int appErrorCode)
-        {
-            return new App42Exception(what, 404, appErrorCode);
-        }
     }
 }
 
@@ -106,7 +94,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
             App42StandIn.Answer(callBack, () =>
             {
                 if (string.IsNullOrEmpty(userName) || App42StandIn.users.ContainsKey(userName))
-                    throw new App42Exception("The request parameters are invalid. User '" + userName + "' already exists or is empty.", 400, 2001);
+                    throw new App42Exception("The request parameters are invalid. User '" + userName + "' already exists or is empty.");
                 User user = new User { userName = userName, password = password, email = email, roles = new List<string>(roles) };
                 App42StandIn.users[userName] = user;
                 return user;
@@ -119,7 +107,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
             {
                 User user = Find(userName);
                 if (user.password != password)
-                    throw new App42Exception("UserName/Password did not match. Authentication failed.", 401, 2002);
+                    throw new App42Exception("UserName/Password did not match. Authentication failed.");
                 return user;
             });
         }
@@ -133,7 +121,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
             List<User> found = new List<User>();
             foreach (User user in App42StandIn.users.Values)
                 if (user.roles.Contains(role)) found.Add(user);
-            if (found.Count == 0) throw App42StandIn.NotFound("No users with the role '" + role + "'.", 2004);
+            if (found.Count == 0) throw new App42Exception("No users with the role '" + role + "'.");
             return found;
         }
 
@@ -141,7 +129,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
         {
             User user;
             if (userName == null || !App42StandIn.users.TryGetValue(userName, out user))
-                throw App42StandIn.NotFound("User by the name '" + userName + "' does not exist.", 2000);
+                throw new App42Exception("User by the name '" + userName + "' does not exist.");
             return user;
         }
     }
@@ -157,7 +145,6 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
             public string userName, scoreId;
             public double value;
             public string GetUserName() { return userName; }
-            public string GetScoreId() { return scoreId; }
             public double GetValue() { return value; }
         }
 
@@ -186,7 +173,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
             App42StandIn.Answer(callBack, () =>
             {
                 List<Game.Score> found = App42StandIn.scores.FindAll(s => s.gameName == gameName && s.userName == userName);
-                if (found.Count == 0) throw App42StandIn.NotFound("Scores for the user '" + userName + "' do not exist.", 3002);
+                if (found.Count == 0) throw new App42Exception("Scores for the user '" + userName + "' do not exist.");
                 return new Game(gameName, found);
             });
         }
@@ -196,7 +183,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
             App42StandIn.Answer(callBack, () =>
             {
                 Game.Score score = App42StandIn.scores.Find(s => s.scoreId == scoreId);
-                if (score == null) throw App42StandIn.NotFound("Score by the id '" + scoreId + "' does not exist.", 3003);
+                if (score == null) throw new App42Exception("Score by the id '" + scoreId + "' does not exist.");
                 score.value = gameScore;
                 return new Game(score.gameName, new List<Game.Score> { score });
             });
@@ -215,14 +202,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
             public string GetJsonDoc() { return jsonDoc; }
         }
 
-        private readonly string dbName, collectionName;
         private readonly IList<JSONDocument> jsonDocList;
-        internal Storage(string dbName, string collectionName, IList<JSONDocument> jsonDocList)
-        {
-            this.dbName = dbName; this.collectionName = collectionName; this.jsonDocList = jsonDocList;
-        }
-        public string GetDbName() { return dbName; }
-        public string GetCollectionName() { return collectionName; }
+        internal Storage(IList<JSONDocument> jsonDocList) { this.jsonDocList = jsonDocList; }
         public IList<JSONDocument> GetJsonDocList() { return jsonDocList; }
     }
 
@@ -233,10 +214,10 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
             App42StandIn.Answer(callBack, () =>
             {
                 try { using (JsonDocument.Parse(json)) { } }
-                catch (Exception) { throw new App42Exception("The request parameters are invalid. Not a JSON document.", 400, 1400); }
+                catch (Exception) { throw new App42Exception("The request parameters are invalid. Not a JSON document."); }
                 Storage.JSONDocument doc = new Storage.JSONDocument { dbName = dbName, collectionName = collectionName, docId = App42StandIn.NewId(), jsonDoc = json };
                 App42StandIn.documents.Add(doc);
-                return new Storage(dbName, collectionName, new List<Storage.JSONDocument> { doc });
+                return new Storage(new List<Storage.JSONDocument> { doc });
             });
         }
 
@@ -244,8 +225,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
         {
             List<Storage.JSONDocument> found = App42StandIn.documents.FindAll(d =>
                 d.dbName == dbName && d.collectionName == collectionName && ValueOf(d.jsonDoc, key) == value);
-            if (found.Count == 0) throw App42StandIn.NotFound("No document with " + key + " = '" + value + "'.", 2601);
-            return new Storage(dbName, collectionName, found);
+            if (found.Count == 0) throw new App42Exception("No document with " + key + " = '" + value + "'.");
+            return new Storage(found);
         }
 
         public void FindDocumentByKeyValue(string dbName, string collectionName, string key, string value, App42CallBack callBack)
@@ -273,7 +254,6 @@ namespace com.shephertz.app42.paas.sdk.csharp.upload
         {
             public string userName, name, url;
             public string GetName() { return name; }
-            public string GetUrl() { return url; }
         }
 
         private readonly IList<File> fileList;
@@ -288,7 +268,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.upload
             App42StandIn.Answer(callBack, () =>
             {
                 List<Upload.File> found = App42StandIn.files.FindAll(f => f.userName == userName);
-                if (found.Count == 0) throw App42StandIn.NotFound("No files for the user '" + userName + "'.", 2101);
+                if (found.Count == 0) throw new App42Exception("No files for the user '" + userName + "'.");
                 return new Upload(found);
             });
         }

@@ -125,7 +125,7 @@ namespace com.shephertz.app42.gaming.multiplayer.client
             byte result = connected ? WarpResponseResultCode.SUCCESS : WarpResponseResultCode.CONNECTION_ERROR;
             if (connected) inLobby = true;
             bool notify = connected && lobbySubscribed;
-            Tell(lobbyListeners, l => l.onJoinLobbyDone(new LobbyEvent(result, lobby)));
+            Tell(lobbyListeners, l => l.onJoinLobbyDone(new LobbyEvent(result)));
             if (notify) Tell(notifyListeners, l => l.onUserJoinedLobby(lobby, userName));
         }
 
@@ -134,7 +134,7 @@ namespace com.shephertz.app42.gaming.multiplayer.client
             byte result = !connected ? WarpResponseResultCode.CONNECTION_ERROR : inLobby ? WarpResponseResultCode.SUCCESS : WarpResponseResultCode.BAD_REQUEST;
             if (connected) inLobby = false;
             bool notify = result == WarpResponseResultCode.SUCCESS && lobbySubscribed;
-            Tell(lobbyListeners, l => l.onLeaveLobbyDone(new LobbyEvent(result, lobby)));
+            Tell(lobbyListeners, l => l.onLeaveLobbyDone(new LobbyEvent(result)));
             if (notify) Tell(notifyListeners, l => l.onUserLeftLobby(lobby, userName));
         }
 
@@ -142,14 +142,14 @@ namespace com.shephertz.app42.gaming.multiplayer.client
         {
             byte result = connected ? WarpResponseResultCode.SUCCESS : WarpResponseResultCode.CONNECTION_ERROR;
             if (connected) lobbySubscribed = true;
-            Tell(lobbyListeners, l => l.onSubscribeLobbyDone(new LobbyEvent(result, lobby)));
+            Tell(lobbyListeners, l => l.onSubscribeLobbyDone(new LobbyEvent(result)));
         }
 
         public void UnsubscribeLobby()
         {
             byte result = !connected ? WarpResponseResultCode.CONNECTION_ERROR : lobbySubscribed ? WarpResponseResultCode.SUCCESS : WarpResponseResultCode.BAD_REQUEST;
             if (connected) lobbySubscribed = false;
-            Tell(lobbyListeners, l => l.onUnSubscribeLobbyDone(new LobbyEvent(result, lobby)));
+            Tell(lobbyListeners, l => l.onUnSubscribeLobbyDone(new LobbyEvent(result)));
         }
 
         public void GetLiveLobbyInfo()
@@ -266,7 +266,7 @@ namespace com.shephertz.app42.gaming.multiplayer.client
             byte result = !connected ? WarpResponseResultCode.CONNECTION_ERROR : location == null ? WarpResponseResultCode.BAD_REQUEST : WarpResponseResultCode.SUCCESS;
             bool notify = result == WarpResponseResultCode.SUCCESS && (joinedRoomId != null ? subscribedRooms.Contains(joinedRoomId) : lobbySubscribed);
             Tell(chatListeners, l => l.onSendChatDone(result));
-            if (notify) Tell(notifyListeners, l => l.onChatReceived(new ChatEvent(userName, message, location)));
+            if (notify) Tell(notifyListeners, l => l.onChatReceived(new ChatEvent(userName, message)));
         }
 
         /// <summary>Only this client is online here: a private chat to anyone else finds no one.</summary>

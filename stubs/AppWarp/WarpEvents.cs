@@ -30,10 +30,8 @@ namespace com.shephertz.app42.gaming.multiplayer.client.events
     public class LobbyEvent
     {
         private readonly byte result;
-        private readonly LobbyData info;
-        public LobbyEvent(byte result, LobbyData info) { this.result = result; this.info = info; }
+        public LobbyEvent(byte result) { this.result = result; }
         public byte getResult() { return result; }
-        public LobbyData getInfo() { return info; }
     }
 
     public class RoomEvent
@@ -97,11 +95,10 @@ namespace com.shephertz.app42.gaming.multiplayer.client.events
 
     public class ChatEvent
     {
-        private readonly string sender, message, locationId;
-        public ChatEvent(string sender, string message, string locationId) { this.sender = sender; this.message = message; this.locationId = locationId; }
+        private readonly string sender, message;
+        public ChatEvent(string sender, string message) { this.sender = sender; this.message = message; }
         public string getSender() { return sender; }
         public string getMessage() { return message; }
-        public string getLocationId() { return locationId; }
     }
 
     public class UpdateEvent

@@ -13,12 +13,8 @@ namespace Sfs2X.Entities
 		public int Id { get; internal set; }
 		public string Name { get; internal set; }
 		public int PlayerId { get { return GetPlayerId(Sfs == null ? null : Sfs.LastJoinedRoom); } }
-		public bool IsPlayer { get { return PlayerId > 0; } }
 		public bool IsSpectator { get { return PlayerId < 0; } }
-		public bool IsItMe { get { return Sfs != null && Sfs.MySelf == this; } }
 		public int GetPlayerId(Room room) { int p; return room != null && PlayerIds.TryGetValue(room.Id, out p) ? p : 0; }
-		public bool IsPlayerInRoom(Room room) { return GetPlayerId(room) > 0; }
-		public bool IsSpectatorInRoom(Room room) { return GetPlayerId(room) < 0; }
 		public override string ToString() { return "[User: " + Name + ", Id: " + Id + "]"; }
 	}
 
@@ -35,16 +31,11 @@ namespace Sfs2X.Entities
 		public int MaxSpectators { get; internal set; }
 		public int UserCount { get; internal set; }
 		public int SpectatorCount { get; internal set; }
-		public bool IsJoined { get { return Sfs != null && Sfs.JoinedRooms.Contains(this); } }
 		public List<User> UserList { get { return new List<User>(Users); } }
 		public List<User> PlayerList { get { return Users.Where(u => u.GetPlayerId(this) > 0).ToList(); } }
-		public List<User> SpectatorList { get { return Users.Where(u => u.GetPlayerId(this) < 0).ToList(); } }
 		public User GetUserByName(string name) { return Users.FirstOrDefault(u => u.Name == name); }
 		public User GetUserById(int id) { return Users.FirstOrDefault(u => u.Id == id); }
-		public bool ContainsUser(User user) { return Users.Contains(user); }
 		public RoomVariable GetVariable(string name) { RoomVariable v; return Vars.TryGetValue(name, out v) ? v : null; }
-		public List<RoomVariable> GetVariables() { return Vars.Values.ToList(); }
-		public bool ContainsVariable(string name) { return Vars.ContainsKey(name); }
 		public override string ToString() { return "[Room: " + Name + ", Id: " + Id + ", GroupId: " + GroupId + "]"; }
 	}
 
@@ -53,8 +44,6 @@ namespace Sfs2X.Entities
 		internal readonly Dictionary<int, User> Users = new Dictionary<int, User>();
 		public User GetUserById(int id) { User u; return Users.TryGetValue(id, out u) ? u : null; }
 		public User GetUserByName(string name) { return Users.Values.FirstOrDefault(u => u.Name == name); }
-		public bool ContainsUserName(string name) { return GetUserByName(name) != null; }
-		public List<User> GetUserList() { return Users.Values.ToList(); }
 		public int UserCount { get { return Users.Count; } }
 	}
 }

@@ -52,7 +52,6 @@ namespace Sfs2X.Core
 		public const string INVITATION_REPLY = "invitationReply";
 		public const string PRIVATE_MESSAGE = "privateMessage";
 		public const string SPECTATOR_TO_PLAYER = "spectatorToPlayer";
-		public const string SPECTATOR_TO_PLAYER_ERROR = "spectatorToPlayerError";
 	}
 }
 
@@ -84,10 +83,8 @@ namespace Sfs2X
 		public Room LastJoinedRoom { get; set; }
 		public UserManager UserManager { get; private set; }
 		public List<Room> JoinedRooms { get; private set; }
-		public List<Room> RoomList { get { return rooms.Values.ToList(); } }
 		public List<Room> GetRoomListFromGroup(string groupId) { return rooms.Values.Where(r => r.GroupId == groupId).ToList(); }
 		public Room GetRoomById(int id) { Room r; return rooms.TryGetValue(id, out r) ? r : null; }
-		public Room GetRoomByName(string name) { return rooms.Values.FirstOrDefault(r => r.Name == name); }
 
 		public void RemoveJoinedRoom(Room room)
 		{
@@ -100,7 +97,6 @@ namespace Sfs2X
 			if (!listeners.ContainsKey(eventType)) listeners[eventType] = new List<EventListenerDelegate>();
 			listeners[eventType].Add(listener);
 		}
-		public void RemoveEventListener(string eventType, EventListenerDelegate listener) { if (listeners.ContainsKey(eventType)) listeners[eventType].Remove(listener); }
 		public void RemoveAllEventListeners() { listeners.Clear(); }
 
 		public void Connect(string host, int port)

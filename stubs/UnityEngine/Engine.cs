@@ -80,7 +80,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Seed(int seed) { Random.seed = seed; }
         public static void RegisterLevel(string name, Action build) { levels[name] = build; }
 
         public static void Build(Action build)

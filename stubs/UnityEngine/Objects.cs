@@ -173,8 +173,6 @@ namespace UnityEngine
             Engine.RefreshTree(go);
         }
         public Transform root { get { return parentT == null ? this : parentT.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -223,7 +221,5 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return Engine.StartRoutineByName(this, methodName, null, false); }
         public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartRoutineByName(this, methodName, value, true); }
-        public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopRoutines(this, null); }
     }
 }

@@ -115,7 +115,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Print(message == null ? "Null" : message is float ? ((float)message).ToString("G7") : message is double ? ((double)message).ToString("G15") : message.ToString()); }
-        public static void LogWarning(object message) { Engine.Print("Warning: " + (message == null ? "Null" : message.ToString())); }
         public static void LogError(object message) { Engine.Print("Error: " + (message == null ? "Null" : message.ToString())); }
         public static void LogException(Exception exception) { Engine.LogException(exception); }
     }
@@ -135,10 +134,6 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value ?? ""; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     // Every resource exists: a blank placeholder of the asked type, named as asked (a Texture2D when no type is given).
