@@ -268,6 +268,12 @@ public partial class SmartFox_Manager : MonoBehaviour {
 							GameManagerNew.instance._playerController._playerScript.SetChokerLevel(player.GetInt("trophies"));
 							GameManagerNew.instance._playerController._playerScript.SetChokerGolds(player.GetInt("golds"));
 							Debug.LogError(GameManagerNew.instance._playerController._playerScript.GetExtraTime());
+						} else foreach (_ChokerPlayer listed in FindObjectsOfType (typeof(_ChokerPlayer))) {
+							if (listed.GetComponent<PlayerController> () == null && listed.GetPlayerUserName ().Equals (player.GetUtfString ("username"))) {
+								listed.SetChokerMoney (player.GetDouble ("money"));
+								listed.SetChokerLevel (player.GetInt ("trophies"));
+								listed.SetChokerGolds (player.GetInt ("golds"));
+							}
 						}
 						
 				}
@@ -398,6 +404,8 @@ public partial class SmartFox_Manager : MonoBehaviour {
 		GameManagerNew.instance.AvailablePlayersReference.DestroyAvailablePlayers();
 		foreach (User eachUser in LobbyRoom.UserList) {
 			GameManagerNew.instance.SetOnineUsers(eachUser.Name,eachUser.Name);
+			if (eachUser != SFS_Instance.MySelf)
+				GetPlayerData (eachUser.Name);
 		}
 	}
 	void CreateGameRoom (string gameName, User invitee){
@@ -511,7 +519,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 	void GetPlayerData (string username)
 	{
 		ISFSObject p = new SFSObject ();
-		p.PutUtfString ("PlayerUsername", GameManagerNew.instance._playerController._playerScript.GetPlayerUserName ());
+		p.PutUtfString ("PlayerUsername", username);
 		SFS_Instance.Send (new ExtensionRequest ("GetPlayerData", p, SFS_Instance.LastJoinedRoom));
 	}
 

@@ -18,16 +18,26 @@ public class LobbyTests : GameWorld {
 		Assert.Equal (2, Find ("RoomsPanel").GetComponent<addDynamically> ().CreatedRooms.Count);
 
 		Sfs2X.SmartFox bob = OtherPlayer ("bob");
+		Sfs2X.Entities.Data.ISFSObject stored = new Sfs2X.Entities.Data.SFSObject ();
+		stored.PutUtfString ("PlayerUsername", "bob");
+		stored.PutDouble ("money", 9975);
+		stored.PutInt ("trophies", 12);
+		bob.Send (new Sfs2X.Requests.ExtensionRequest ("SetPlayerData", stored));
 		Engine.Wait (0.3f);
 		Assert.NotNull (Find ("AvailablePlayers/bob"));
-		bob.Disconnect ();
-		Engine.Wait (0.3f);
-		Assert.Null (Find ("AvailablePlayers/bob"));
 
+		// the row shows what the server holds for that player once the list is refreshed
 		Run ("PlayerOptionScene RefreshAvialablePlayers");
 		Assert.True (Find ("RefreshButton").GetComponent<Spin> ().enabled);
 		Engine.Wait (3.1f);
 		Assert.False (Find ("RefreshButton").GetComponent<Spin> ().enabled);
+		Engine.Wait (2f);
+		Assert.Equal ("9975", Text ("AvailablePlayers/bob/Score"));
+		Assert.Equal ("12", Text ("AvailablePlayers/bob/Trophies"));
+
+		bob.Disconnect ();
+		Engine.Wait (0.3f);
+		Assert.Null (Find ("AvailablePlayers/bob"));
 		AssertNoScriptErrors ();
 	}
 

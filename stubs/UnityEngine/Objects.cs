@@ -33,6 +33,13 @@ namespace UnityEngine
             GameObject g = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
             if (!IsNull(g)) g.keep = true;
         }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject g in Engine.objects)
+                if (g.activeInHierarchy) found.AddRange(g.components.FindAll(c => type.IsInstanceOfType(c) && !IsNull(c)));
+            return found.ToArray();
+        }
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
     }
