@@ -63,8 +63,8 @@ public abstract class GameWorld : IDisposable {
 	}
 
 	protected void WaitUntil(Func<bool> condition, float seconds = 20){
-		for (float waited = 0; !condition (); waited += 0.1f) {
-			Assert.True (waited < seconds, "timed out; log tail:\n" + string.Join ("\n", Engine.Log.Skip (Math.Max (0, Engine.Log.Count - 15))));
+		for (System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew (); !condition ();) {
+			Assert.True (clock.Elapsed.TotalSeconds < seconds, "timed out; log tail:\n" + string.Join ("\n", Engine.Log.Skip (Math.Max (0, Engine.Log.Count - 15))));
 			Engine.Wait (0.1f);
 		}
 	}

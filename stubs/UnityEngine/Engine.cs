@@ -257,15 +257,46 @@ namespace UnityEngine
                         return 0;
                     }
                 case "add":
-                    if (words.Length != 3) { Print("usage: add <Object> <Script>"); return 0; }
-                    if (FindType(words[2]) == null) { Print("No script named '" + words[2] + "'"); return 0; }
-                    (GameObject.Find(words[1]) ?? new GameObject(words[1])).AddComponent(words[2]);
-                    return 0;
+                    {
+                        // the fields are set before Awake, as a loaded scene's are
+                        string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (parts.Length < 3) { Print("usage: add <Object> <Script> [<field>=<value> ...]"); return 0; }
+                        Type t = FindType(parts[2]);
+                        if (t == null) { Print("No script named '" + parts[2] + "'"); return 0; }
+                        List<KeyValuePair<FieldInfo, object>> fields = new List<KeyValuePair<FieldInfo, object>>();
+                        for (int i = 3; i < parts.Length; i++)
+                        {
+                            string[] fv = parts[i].Split(new[] { '=' }, 2);
+                            FieldInfo f = t.GetField(fv[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                            if (f == null || fv.Length < 2) { Print(t.Name + " has no field '" + fv[0] + "'"); return 0; }
+                            object v = FieldValue(f.FieldType, fv[1]);
+                            if (v == null) return 0;
+                            fields.Add(new KeyValuePair<FieldInfo, object>(f, v));
+                        }
+                        GameObject g = GameObject.Find(parts[1]) ?? new GameObject(parts[1]);
+                        Build(() => { Component c = g.AddComponent(t); foreach (KeyValuePair<FieldInfo, object> fv in fields) fv.Key.SetValue(c, fv.Value); });
+                        return 0;
+                    }
             }
             if (words.Length < 2) { Print("Unknown command: " + line); return 0; }
             GameObject target = Target(cmd);
             if (target != null) Send(target, words[1], words.Length == 3 ? words[2] : null, words.Length == 3, true);
             return 0;
+        }
+
+        // A value names an active object (or its component of the field's type), or is a number, true / false or text.
+        static object FieldValue(Type type, string value)
+        {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject g = Target(value);
+                object c = g == null || type == typeof(GameObject) ? g : (object)g.GetComponent(type);
+                if (g != null && c == null) Print(value + " has no " + type.Name);
+                return c;
+            }
+            object a = value;
+            if (!Convert(ref a, type)) { Print("'" + value + "' is not a " + type.Name); return null; }
+            return a;
         }
 
         static GameObject Target(string name)
@@ -287,6 +318,9 @@ namespace UnityEngine
             UISlider slider = g.GetComponent<UISlider>();
             if (slider != null) line += " slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
             if (g.GetComponent<UIButton>() != null) line += " [button]";
+            if (!g.transform.position.Equals(Vector3.zero)) line += " at " + g.transform.position;
+            Camera cam = g.GetComponent<Camera>();
+            if (cam != null) line += string.Format(CultureInfo.InvariantCulture, " camera rect ({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###}) size {4:0.###}", cam.rect.x, cam.rect.y, cam.rect.width, cam.rect.height, cam.orthographicSize);
             Print(line);
             foreach (Transform t in g.transform.children.ToArray())
                 if (t.gameObject.activeInHierarchy) Show(t.gameObject, depth + 1);
