@@ -133,9 +133,7 @@ public class DeckHandler : MonoBehaviour {
 	/// it is black.
 	/// </summary>
 	private void Randomizer(GameObject card){
-		// The integer overload of Random.Range excludes its upper bound, so cardNumber is always 1
-		// to 4.
-		int cardNumber = UnityEngine.Random.Range (1, 5);
+		int cardNumber = UnityEngine.Random.Range (1, 6);
 		if (cardNumber == 1) {
 			card.GetComponent<UISprite>().spriteName = "PawnCard";
 			if(mySide == 1 && !isBot){

@@ -264,6 +264,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
      */
 	public void UpdateMoneyAfterPlayWithComputer ()
 	{
+		double moneyBeforeReward = _playerController._playerScript.GetPlayerMoney ();
 		if (PlayWithComputerMode.Equals ("easy")) {
 			// The reward depends only on the difficulty chosen; any other mode string adds
 			// nothing.
@@ -273,6 +274,8 @@ public class GameManagerNew : Singleton<GameManagerNew>
 		} else if (PlayWithComputerMode.Equals ("hard")) {
 			_playerController._playerScript.SetChokerMoney (_playerController._playerScript.GetPlayerMoney () + 3000);
 		}
+		// the lobby gives back the balance from before the game: the reward goes onto it
+		ActualMoneyBeforePlayWithComputer += _playerController._playerScript.GetPlayerMoney () - moneyBeforeReward;
 	}
 
 	public void GetAllRooms ()

@@ -93,6 +93,18 @@ public class ChessTests : GameRound {
 	}
 
 	[Fact]
+	public void AComputerWinKeepsItsRewardInTheLobbyButNotTheBets(){
+		PlayComputer ("Medium");
+		Run ("GameScene RaiseClicked");
+		Scene.myGame.GetComponent<CurrentGame> ().CheckMateHandler (1);
+		Run ("GameScene GoToMainMenu");
+		// the server's answer to the lobby's SetPlayerData fetches the balance back
+		WaitUntil (() => Application.loadedLevelName == "PlayerOptions" && Logged ("data updated"));
+		Engine.Wait (1.1f);
+		Assert.Equal ("12,000", Text ("PlayerMeta/Money"));
+	}
+
+	[Fact]
 	public void CheckmateByTheOtherSideLosesATableGameWithThePotRules(){
 		ChessRoundFrom ("wKh1;wpg2;wph2;bRa8;bKg8;", GameManagerNew.GamePlayType.Dummy);
 		Assert.Equal (2875, Me.GetPlayerMoney ());

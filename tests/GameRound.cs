@@ -16,12 +16,12 @@ public abstract class GameRound : GameWorld {
 		}
 	}
 
-	protected void PlayComputer(){
+	protected void PlayComputer(string level = "Easy"){
 		EnterLobby ("alice");
 		Run ("PlayerOptionScene SkipTutorial");
 		Run ("PlayerOptionScene PlaywithComputer");
 		Assert.True (Find ("LevelManagerScreen").activeSelf);
-		Run ("point Easy");
+		Run ("point " + level);
 		Run ("click");
 		WaitUntil (() => Application.loadedLevelName == "Game" && State != null);
 		Engine.Wait (3.1f);

@@ -66,6 +66,19 @@ public class GameTests : GameRound {
 	}
 
 	[Fact]
+	public void AGameDealsOneQueenTwoKnightsTwoBishopsAndTwoRooksTheRestPawns(){
+		PlayComputer ();
+		GameObject card = Deck.myCards [4];
+		var dealt = new System.Collections.Generic.List<string> { Deck.myCards [0].name, Deck.myCards [1].name, Deck.opponentCards [0].name, Deck.opponentCards [1].name };
+		for (int i = 0; i < 40; i++) {
+			Deck.SendMessage ("Randomizer", card);
+			dealt.Add (card.name);
+		}
+		foreach (var kind in new[]{ ('Q', 1), ('N', 2), ('B', 2), ('R', 2) })
+			Assert.Equal (kind.Item2, dealt.Count (name => name [1] == kind.Item1));
+	}
+
+	[Fact]
 	public void FiveCardsEachOpenThePlacementRound(){
 		PlayComputer ();
 		CallUntilPlacement ();
