@@ -194,7 +194,8 @@ public class AppWarpServiceCallBacks
 
 		public void OnException (System.Exception ex)
 		{
-
+			Singleton<GameManagerNew>.instance.LoginFailed ();
+			Singleton<GameManagerNew>.instance.CurrentSceneReference.GetComponent<PlayButtonSceneManager> ().LoginPanelReference.GetComponent<LoginPanelManager> ().SetInvalidLabel (true);
 		}
 
 		public void OnSuccess(object response)

@@ -43,20 +43,29 @@ public class CloudTests : GameWorld {
 	}
 
 	[Fact]
-	public void AWrongPasswordIsTakenForANewUserWhomTheCloudRefusesSoTheTitleStays(){
+	public void AWrongPasswordOrEmptyFieldsShowTheInvalidLoginNoticeAndLoginWorksAgain(){
 		CreateUserAndRestart ("t2_bob", "pw1");
-		Login ("t2_bob", "wrong");
+		// the fields empty as the title opens, then a wrong password (and once more after the loop)
+		Run ("point LoginButton");
+		for (int tried = 0; tried < 2; tried++) {
+			Run ("click");
+			Engine.Wait (0.5f);
+			Assert.Equal ("Invalid username or password", Text ("InvalidLabel"));
+			Assert.Equal ("", Text ("ProgressBar/Message"));
+			Assert.Equal (0f, Find ("ProgressBar").GetComponent<UISlider> ().value);
+			Login ("t2_bob", "wrong");
+		}
 		Engine.Wait (2.5f);
-		Assert.Equal ("Creating User", Text ("ProgressBar/Message"));
 		Assert.Equal (TitleLevel.Name, Application.loadedLevelName);
 		Assert.False (Manager.isUserCreated);
-		Assert.Null (Find ("InvalidLabel"));
 
 		Run ("PlayButtonScene LogoutButtonClicked");
 		Assert.Equal ("", PlayerPrefs.GetString ("username"));
 		Assert.True (Find ("LoginPanel").activeSelf);
 		Login ("t2_bob", "pw1");
 		WaitUntil (() => Text ("ProgressBar/Message") == "Joining Lobby");
+		Assert.False (Manager.isUserCreated || Logged ("setting player money"));
+		WaitUntil (() => Application.loadedLevelName == "PlayerOptions");
 		AssertNoScriptErrors ();
 	}
 

@@ -1,7 +1,9 @@
-// Stand-in for the App42 cloud SDK (com.shephertz.app42.paas.sdk.csharp): users, score board, JSON storage and uploads kept in memory in this process; an asynchronous call is answered to its callback on the next frame, as the SDK answers from outside the game.
+// Stand-in for the App42 cloud SDK (com.shephertz.app42.paas.sdk.csharp): users, score board, JSON storage and uploads kept in one file in the user's local application data folder, as the cloud keeps them across runs of the game; an asynchronous call is answered to its callback on the next frame, as the SDK answers from outside the game.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using com.shephertz.app42.paas.sdk.csharp.game;
 using com.shephertz.app42.paas.sdk.csharp.log;
 using com.shephertz.app42.paas.sdk.csharp.storage;
@@ -31,7 +33,7 @@ namespace com.shephertz.app42.paas.sdk.csharp
     public class ServiceAPI
     {
         public readonly string apiKey, secretKey;
-        public ServiceAPI(string apiKey, string secretKey) { this.apiKey = apiKey; this.secretKey = secretKey; }
+        public ServiceAPI(string apiKey, string secretKey) { this.apiKey = apiKey; this.secretKey = secretKey; App42StandIn.Load(); }
         public UserService BuildUserService() { return new UserService(); }
         public ScoreBoardService BuildScoreBoardService() { return new ScoreBoardService(); }
         public StorageService BuildStorageService() { return new StorageService(); }
@@ -39,7 +41,7 @@ namespace com.shephertz.app42.paas.sdk.csharp
         public LogService BuildLogService() { return new LogService(); }
     }
 
-    /// <summary>The in-memory cloud shared by every service. Test hooks: Reset(), AddUpload().</summary>
+    /// <summary>The cloud shared by every service, read from its file when the services are built and written at each change. Test hooks: Reset(), AddUpload().</summary>
     public static class App42StandIn
     {
         internal static Dictionary<string, User> users = new Dictionary<string, User>();
@@ -47,11 +49,32 @@ namespace com.shephertz.app42.paas.sdk.csharp
         internal static List<Storage.JSONDocument> documents = new List<Storage.JSONDocument>();
         internal static List<Upload.File> files = new List<Upload.File>();
         private static int nextId;
+        private static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Choker.App42.json");
+        private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
-        /// <summary>Test hook: forgets every user, score, document and file.</summary>
+        private class Saved
+        {
+            public Dictionary<string, User> users; public List<Game.Score> scores; public List<Storage.JSONDocument> documents; public List<Upload.File> files; public int nextId;
+        }
+
+        /// <summary>Test hook: forgets every user, score, document and file, and keeps the store in memory only (no file).</summary>
         public static void Reset()
         {
-            users.Clear(); scores.Clear(); documents.Clear(); files.Clear(); nextId = 0;
+            users.Clear(); scores.Clear(); documents.Clear(); files.Clear(); nextId = 0; file = null;
+        }
+
+        internal static void Load()
+        {
+            if (file == null || !File.Exists(file)) return;
+            Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(file), options);
+            users = saved.users; scores = saved.scores; documents = saved.documents; files = saved.files; nextId = saved.nextId;
+        }
+
+        internal static void Save()
+        {
+            if (file == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonSerializer.Serialize(new Saved { users = users, scores = scores, documents = documents, files = files, nextId = nextId }, options));
         }
 
         /// <summary>Test hook: stores a file for a user, as an upload would.</summary>
@@ -80,8 +103,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
 {
     public class User
     {
-        internal string userName, password, email;
-        internal IList<string> roles = new List<string>();
+        [JsonInclude] internal string userName, password, email;
+        [JsonInclude] internal IList<string> roles = new List<string>();
         public string GetUserName() { return userName; }
         public string GetEmail() { return email; }
         public IList<string> GetRoleList() { return roles; }
@@ -97,6 +120,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
                     throw new App42Exception("The request parameters are invalid. User '" + userName + "' already exists or is empty.");
                 User user = new User { userName = userName, password = password, email = email, roles = new List<string>(roles) };
                 App42StandIn.users[userName] = user;
+                App42StandIn.Save();
                 return user;
             });
         }
@@ -141,7 +165,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
     {
         public class Score
         {
-            internal string gameName;
+            [JsonInclude] internal string gameName;
             public string userName, scoreId;
             public double value;
             public string GetUserName() { return userName; }
@@ -163,6 +187,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
             {
                 Game.Score score = new Game.Score { gameName = gameName, userName = userName, value = gameScore, scoreId = App42StandIn.NewId() };
                 App42StandIn.scores.Add(score);
+                App42StandIn.Save();
                 return new Game(gameName, new List<Game.Score> { score });
             });
         }
@@ -185,6 +210,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
                 Game.Score score = App42StandIn.scores.Find(s => s.scoreId == scoreId);
                 if (score == null) throw new App42Exception("Score by the id '" + scoreId + "' does not exist.");
                 score.value = gameScore;
+                App42StandIn.Save();
                 return new Game(score.gameName, new List<Game.Score> { score });
             });
         }
@@ -197,7 +223,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
     {
         public class JSONDocument
         {
-            internal string dbName, collectionName, docId, jsonDoc;
+            [JsonInclude] internal string dbName, collectionName, docId, jsonDoc;
             public string GetDocId() { return docId; }
             public string GetJsonDoc() { return jsonDoc; }
         }
@@ -217,6 +243,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
                 catch (Exception) { throw new App42Exception("The request parameters are invalid. Not a JSON document."); }
                 Storage.JSONDocument doc = new Storage.JSONDocument { dbName = dbName, collectionName = collectionName, docId = App42StandIn.NewId(), jsonDoc = json };
                 App42StandIn.documents.Add(doc);
+                App42StandIn.Save();
                 return new Storage(new List<Storage.JSONDocument> { doc });
             });
         }
