@@ -41,6 +41,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 		SFS_Instance.AddEventListener (SFSEvent.ROOM_ADD,OnRoomCreated);
 		SFS_Instance.AddEventListener (SFSEvent.ROOM_CREATION_ERROR,RoomCreateError);
 		SFS_Instance.AddEventListener (SFSEvent.ROOM_JOIN, OnRoomJoined);
+		SFS_Instance.AddEventListener (SFSEvent.SPECTATOR_TO_PLAYER, OnRoomJoined);
 		SFS_Instance.AddEventListener (SFSEvent.ROOM_JOIN_ERROR, OnRoomJoinError);
 		SFS_Instance.AddEventListener (SFSEvent.USER_EXIT_ROOM, OnRoomLeft);
 		SFS_Instance.AddEventListener (SFSEvent.LOGOUT, OnLogout);
@@ -62,6 +63,8 @@ public partial class SmartFox_Manager : MonoBehaviour {
 
 	void OnConnectionLost (BaseEvent e){
 		Debug.Log ("disconnecting");
+		if (Application.loadedLevelName.Equals ("Game") && GameManagerNew.instance._currentGamePlayType.Equals (GameManagerNew.GamePlayType.Real))
+			GameObject.Find ("GameScene").GetComponent<GameSceneManager> ().GameEndDueToNetwork ();
 		if (SFS_Instance != null && SFS_Instance.IsConnected) {
 			SFS_Instance.Disconnect ();
 		}
@@ -89,9 +92,13 @@ public partial class SmartFox_Manager : MonoBehaviour {
 			
 				if (changedVars.Contains ("Player1Buyin")) {
 					if (GameManagerNew.instance._playerController._playerScript.PlayerNumber == -1) {
+						GameManagerNew.instance.OpponentBuyIn = Convert.ToDouble (room.GetVariable ("Player1Buyin").Value);
+						GameManagerNew.instance.OpponentChokerPlayer._playerScript.SetChokerMoney (GameManagerNew.instance.OpponentBuyIn);
 					}
 				} else if (changedVars.Contains ("Player2Buyin")) {
 					if (GameManagerNew.instance._playerController._playerScript.PlayerNumber == 1) {
+						GameManagerNew.instance.OpponentBuyIn = Convert.ToDouble (room.GetVariable ("Player2Buyin").Value);
+						GameManagerNew.instance.OpponentChokerPlayer._playerScript.SetChokerMoney (GameManagerNew.instance.OpponentBuyIn);
 					}
 				}else if (changedVars.Contains ("move")) {
 					Dictionary<string,object> moveData =

@@ -139,6 +139,10 @@ public class MultiplayerTests : GameRound {
 		carol.Send (new SpectatorToPlayerRequest ());
 		WaitUntil (() => Manager.OpponentChokerPlayer._playerScript.GetPlayerUserName () == "carol" && Find ("GameScene") != null);
 		Assert.Equal (money - 500, Manager.ActualMoney);
+		// alice tells her buy-in again, and takes carol's
+		Await (carol, SFSEvent.ROOM_VARIABLES_UPDATE, "Player1Buyin");
+		carol.Send (new SetRoomVariablesRequest (new List<RoomVariable> { new SFSRoomVariable ("Player2Buyin", 2100.0) }, carol.LastJoinedRoom));
+		WaitUntil (() => Manager.OpponentBuyIn == 2100 && Manager.OpponentChokerPlayer._playerScript.GetPlayerMoney () == 2100);
 		// the opponent going is a win
 		carol.Send (new LeaveRoomRequest ());
 		WaitUntil (() => Find ("WinButtonReal") != null);
@@ -172,6 +176,12 @@ public class MultiplayerTests : GameRound {
 		Assert.Equal ("alice", Manager.OpponentChokerPlayer._playerScript.GetPlayerUserName ());
 		Assert.Equal (2000, Manager.OpponentBuyIn);
 		Assert.Equal (5250, Me.GetPlayerMoney ());
+		// the server gone: the game ends for network, the balance held outside the table, level unchanged
+		int level = Me.GetPlayerLevel ();
+		Server.Stop ();
+		WaitUntil (() => Find ("GameEndPanel") != null && Find ("MainMenuButton") != null);
+		Assert.Equal (10000 - 5250, Me.GetPlayerMoney ());
+		Assert.Equal (level, Me.GetPlayerLevel ());
 		AssertNoScriptErrors ();
 	}
 
@@ -243,6 +253,12 @@ public class MultiplayerTests : GameRound {
 		WaitUntil (() => Find ("GameScene") != null && Scene.myGame.GetComponent<PlayWithReal> () != null);
 		Assert.Equal (-1, Me.PlayerNumber);
 		Assert.Equal ("alice", Manager.OpponentChokerPlayer._playerScript.GetPlayerUserName ());
+		// the two buy-ins go through the room: carol's out, alice's in
+		SmartFox alice = seen.Keys.First (c => c.MySelf.Name == "alice");
+		Await (alice, SFSEvent.ROOM_VARIABLES_UPDATE, "Player2Buyin");
+		Assert.Equal (Manager.SelectedBuyIn, alice.LastJoinedRoom.GetVariable ("Player2Buyin").GetDoubleValue ());
+		alice.Send (new SetRoomVariablesRequest (new List<RoomVariable> { new SFSRoomVariable ("Player1Buyin", 2100.0) }, alice.LastJoinedRoom));
+		WaitUntil (() => Manager.OpponentBuyIn == 2100 && Manager.OpponentChokerPlayer._playerScript.GetPlayerMoney () == 2100);
 		AssertNoScriptErrors ();
 	}
 }
