@@ -275,7 +275,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 							GameManagerNew.instance._playerController._playerScript.SetChokerLevel(player.GetInt("trophies"));
 							GameManagerNew.instance._playerController._playerScript.SetChokerGolds(player.GetInt("golds"));
 							Debug.LogError(GameManagerNew.instance._playerController._playerScript.GetExtraTime());
-						} else foreach (_ChokerPlayer listed in FindObjectsOfType (typeof(_ChokerPlayer))) {
+						} else if (!GameManagerNew.instance.RestrictedToBeShownAvialable.Contains (player.GetUtfString ("username"))) foreach (_ChokerPlayer listed in FindObjectsOfType (typeof(_ChokerPlayer))) {
 							if (listed.GetComponent<PlayerController> () == null && listed.GetPlayerUserName ().Equals (player.GetUtfString ("username"))) {
 								listed.SetChokerMoney (player.GetDouble ("money"));
 								listed.SetChokerLevel (player.GetInt ("trophies"));

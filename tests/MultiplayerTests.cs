@@ -63,7 +63,8 @@ public class MultiplayerTests : GameRound {
 	}
 
 	void InGame(){
-		WaitUntil (() => Application.loadedLevelName == "Game" && Find ("GameScene") != null);
+		// the level is loaded at a frame's end, and its scene started in the next frame
+		WaitUntil (() => Application.loadedLevelName == "Game" && Find ("GameScene") != null && Manager._GameSceneManagerComponent == Scene);
 	}
 
 	string Piece(string square){
@@ -158,8 +159,15 @@ public class MultiplayerTests : GameRound {
 		Run ("PlayerOptionScene SkipTutorial");
 		SmartFox alice = Client ("alice");
 		User me = alice.UserManager.GetUserByName ("bob");
+		// the inviter has stored money of its own, more than its buy-in
+		ISFSObject stored = new SFSObject ();
+		stored.PutUtfString ("PlayerUsername", "alice");
+		stored.PutDouble ("money", 10000);
+		alice.Send (new ExtensionRequest ("SetPlayerData", stored));
 		alice.Send (new InviteUsersRequest (new List<object> { me }, 100, Invitation ("PlayWithMe")));
 		WaitUntil (() => Find ("InvitePlayer(Clone)") != null);
+		// past the row's 5 s refresh, after the stored data of the listed players came back
+		Engine.Wait (6f);
 		Assert.Equal ("2000", Text ("InvitePlayer(Clone)/Score"));
 		Click ("AcceptButton");
 		Run ("slide Slider 0.5");
@@ -175,6 +183,7 @@ public class MultiplayerTests : GameRound {
 		Assert.Equal (-1, Me.PlayerNumber);
 		Assert.Equal ("alice", Manager.OpponentChokerPlayer._playerScript.GetPlayerUserName ());
 		Assert.Equal (2000, Manager.OpponentBuyIn);
+		Assert.Equal (2000, Manager.OpponentChokerPlayer._playerScript.GetPlayerMoney ());
 		Assert.Equal (5250, Me.GetPlayerMoney ());
 		// the server gone: the game ends for network, the balance held outside the table, level unchanged
 		int level = Me.GetPlayerLevel ();

@@ -2,6 +2,9 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
 
 /// <summary>
 /// The store (L7), the tutorial (L5) and Facebook friends (L11).
@@ -10,11 +13,24 @@ public class StoreTests : GameWorld {
 
 	string Note { get { return Text ("CartConfirmationNotification/Text"); } }
 
-	void ServerHolds(Func<bool> saved){
-		// the answer to SetPlayerData fetches the player's data back from the server
-		Me.SetChokerGolds (-1);
-		Me.SetChokerMoney (-1);
-		WaitUntil (saved);
+	Sfs2X.SmartFox clerk;
+	ISFSObject held;
+
+	// another client asks the server what it keeps for ann until the game's saves have reached it
+	void ServerHolds(int golds, double money){
+		if (clerk == null) {
+			clerk = OtherPlayer ("clerk");
+			clerk.AddEventListener (SFSEvent.EXTENSION_RESPONSE, e => held = ((ISFSObject)e.Params ["params"]).GetSFSArray ("PlayerData").GetSFSObject (0));
+		}
+		ISFSObject ask = new SFSObject ();
+		ask.PutUtfString ("PlayerUsername", "ann");
+		WaitUntil (() => {
+			clerk.ProcessEvents ();
+			if (held != null && held.GetInt ("golds") == golds && held.GetDouble ("money") == money)
+				return true;
+			clerk.Send (new ExtensionRequest ("GetPlayerData", ask));
+			return false;
+		});
 	}
 
 	[Fact]
@@ -50,12 +66,12 @@ public class StoreTests : GameWorld {
 		Run ("CartPanel AddTakeback");
 		Assert.Equal ("Extra Takeback Added Successfully", Note);
 		Assert.Equal (1, Me.GetTakeback ());
-		ServerHolds (() => Me.GetPlayerGolds () == 10 && Me.GetPlayerMoney () == 10000);
+		ServerHolds (10, 10000);
 		Run ("CartPanel AddConvertPawn");
 		Assert.Equal ("You do not have enough golds to buy this product", Note);
 		Run ("CartPanel AddTime");
 		Assert.Equal ("Extra Time Added Successfully", Note);
-		ServerHolds (() => Me.GetPlayerGolds () == 0 && Me.GetPlayerMoney () == 10000);
+		ServerHolds (0, 10000);
 		AssertNoScriptErrors ();
 	}
 
@@ -74,7 +90,7 @@ public class StoreTests : GameWorld {
 		Soomla.Store.SoomlaStore.StandInCompletePurchase ("Soomla_IAP_GOLDBARS_100");
 		Assert.Equal (100, Me.GetPlayerGolds ());
 		Assert.Equal ("100 Golds Added Successfully", Note);
-		ServerHolds (() => Me.GetPlayerGolds () == 100 && Me.GetPlayerMoney () == 60000);
+		ServerHolds (100, 60000);
 		AssertNoScriptErrors ();
 	}
 
