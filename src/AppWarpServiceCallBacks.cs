@@ -306,21 +306,14 @@ public class AppWarpServiceCallBacks
 
 		public void OnException(System.Exception ex)
 		{
-
+			CallbackResponseHldr.GetComponent<CloudServices>().CredentialValidationResponse (false);
 		}
 
 		public void OnSuccess(object response) 
 		{
 			User userObj = (User)response;
-			string name=userObj.GetEmail ().Split ('|')[1];
-
-			if (name.Equals (password)) {
-				CallbackResponseHldr.GetComponent<CloudServices>().CredentialValidationResponse (true);
-			}
-			else
-			{
-				CallbackResponseHldr.GetComponent<CloudServices>().CredentialValidationResponse (false);
-			}
+			// The password is checked by the user service, never read back from the profile.
+			CallbackResponseHldr.GetComponent<CloudServices>().ValidateUser (username, password);
 		}// end  OnSuccess
 	}
 

@@ -68,6 +68,7 @@ public class CloudServices : MonoBehaviour {
     public void CreateUser(mPlayer newPlayer)
     {
 		UserBeingCreated = newPlayer;
+		CreateUserDoneOperations = 0;
 		IList<string> roles = new List<string> ();
 		roles.Add (UserBeingCreated.GetRole());
 

@@ -205,7 +205,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 		Room room = (Room)e.Params ["room"];
 		Debug.Log ("Room joined: "+room.Id);
 		if(room.Name.Equals(LobbyRoomName)){
-			LobbyRoom=SFS_Instance.LastJoinedRoom;			
+			LobbyRoom=room;			
 			GetLobbyUsers();
 		}
 	}
@@ -217,6 +217,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 
 		if ((bool)e.Params ["success"]) {
 				username=GameManagerNew.instance._playerController._playerScript.GetPlayerUserName();
+				password=GameManagerNew.instance._playerController._playerScript.GetPassword();
 				Debug.Log ("Successfully Connected!");
 				SFS_Instance.Send(new LoginRequest(username,password, LoginZoneName));
 		} else {
@@ -307,10 +308,12 @@ public partial class SmartFox_Manager : MonoBehaviour {
 	public void CreateRoom(string roomName){
 		string stake = GameManagerNew.instance.currentStake.Split('/')[0];
 		RoomSettings settings = new RoomSettings(roomName);
+		settings.GroupId = "room_" + stake;
 		settings.MaxUsers=2;
 		settings.IsGame=true;
 		settings.MaxSpectators=3;
 		RoomVariable owner=new SFSRoomVariable("RoomOwner",GameManagerNew.instance._playerController._playerScript.GetPlayerUserName());
+		settings.Variables.Add(owner);
 		settings.Variables.Add(new SFSRoomVariable("Player1Buyin","0"));
 		settings.Variables.Add(new SFSRoomVariable("Player2Buyin","0"));
 		SFS_Instance.Send( new CreateRoomRequest(settings, true, SFS_Instance.LastJoinedRoom) );

@@ -44,7 +44,7 @@ public class SmartFox_Room_Manager : MonoBehaviour {
 	}	
 	public void JoinRoom(string roomName)
 	{
-		GetComponent<SmartFox_Manager>().SFS_Instance.Send(new JoinRoomRequest(roomName, string.Empty, 2, false));
+		GetComponent<SmartFox_Manager>().SFS_Instance.Send(new JoinRoomRequest(roomName, string.Empty, null, false));
 	}
 
 	void OnGUI()

@@ -145,7 +145,7 @@ public class fbTestingScript : MonoBehaviour {
                 throw new Exception("JSON Parse error");
             }
         }       
-        FB.AppRequest(FriendSelectorMessage,null, null, excludeIds, maxRecipients, FriendSelectorData, FriendSelectorTitle, Callback);
+        FB.AppRequest(FriendSelectorMessage,null, filters, excludeIds, maxRecipients, FriendSelectorData, FriendSelectorTitle, Callback);
     }
 	public void GetGamePlayerFacebookFriends()
 	{
@@ -227,7 +227,7 @@ public class fbTestingScript : MonoBehaviour {
         data = SimpleJSON.JObject.Parse(www.text);
         if (data["name"] == null || data["name"] == string.Empty)
         {
-            StartCoroutine("getFacebookInfo");
+            StartCoroutine("getFacebookInfo", chokerPlayer);
         }
         else
         {

@@ -34,7 +34,8 @@ public class playerTemp : MonoBehaviour {
 
 	void LoginCallback(FBResult result)
 	{
-		FB.API("/sample.player.1?fields=picture", HttpMethod.GET, DpCallback);
+		if (FB.IsLoggedIn)
+			FB.API("/me/picture", HttpMethod.GET, DpCallback);
 	}
 
 	void DpCallback(FBResult result)

@@ -30,6 +30,10 @@ public class CloudTests : GameWorld {
 		WaitUntil (() => Text ("ProgressBar/Message") == "Joining Lobby");
 		Assert.True (Manager.isUserCreated);
 		Assert.True (Logged ("setting player money") && Logged ("objectId is"));
+		// another new user in the same session is created in full as well
+		Manager.isUserCreated = false;
+		Login ("t2_dan", "pw2");
+		WaitUntil (() => Manager.isUserCreated);
 
 		Engine.Reset ();
 		Program.RegisterLevels ();
@@ -40,6 +44,15 @@ public class CloudTests : GameWorld {
 		WaitUntil (() => Application.loadedLevelName == "PlayerOptions" && Logged ("ChokerExtension"));
 		Assert.Equal ("t2_ann", Me.GetPlayerUserName ());
 		AssertNoScriptErrors ();
+
+		// the game server's account takes the player's own password: another one is refused
+		Sfs2X.SmartFox other = new Sfs2X.SmartFox ();
+		bool refused = false;
+		other.AddEventListener (Sfs2X.Core.SFSEvent.CONNECTION, e => other.Send (new Sfs2X.Requests.LoginRequest ("t2_ann", "YOUR_PASSWORD", "LoginZone")));
+		other.AddEventListener (Sfs2X.Core.SFSEvent.LOGIN_ERROR, e => refused = ((string)e.Params ["errorMessage"]).Contains ("Wrong password"));
+		other.Connect ("127.0.0.1", Server.Port);
+		WaitUntil (() => { other.ProcessEvents (); return refused; });
+		other.Disconnect ();
 	}
 
 	[Fact]

@@ -65,6 +65,11 @@ public class LobbyTests : GameWorld {
 		EnterLobby ("alice");
 		Run ("PlayerOptionScene RefreshRooms");
 		WaitUntil (() => Find ("RoomsPanel") != null && Find ("RoomsPanel").GetComponent<addDynamically> ().CreatedRooms.Count == 2);
+
+		// a room created for the stake is listed with the stake's rooms and names its owner
+		Run ("GameManager CreateRoom x");
+		WaitUntil (() => Find ("RoomsPanel/alice") != null);
+		Assert.Equal ("alice", Manager._SmartFoxManager.SFS_Instance.GetRoomListFromGroup ("room_500").Single (r => r.Name == "alice").GetVariable ("RoomOwner").Value);
 		AssertNoScriptErrors ();
 	}
 

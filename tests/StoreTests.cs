@@ -100,7 +100,7 @@ public class StoreTests : GameWorld {
 		Run ("PlayerOptionScene SkipTutorial");
 		Find ("PlayerOptionScene").GetComponent<PlayerOptionSceenManager> ().InviteFriend ();
 		Assert.True (Find ("InviteFriendDisplay").activeSelf);
-		Assert.True (Logged ("AppRequest \"Dare To Play Choker With Me\" to (friend selector)"));
+		Assert.True (Logged ("AppRequest \"Dare To Play Choker With Me\" to (friend selector) filters [\"app_non_users\"]"));
 		Engine.Wait (0.1f);
 		Assert.Null (Find ("InviteFriendDisplay"));
 

@@ -148,6 +148,22 @@ public class UtilityTests : GameWorld {
 	}
 
 	[Fact]
+	public void PlayerTempSignsInAndShowsThePlayersPicture(){
+		FB.StandInUser = "util_pia";
+		GameObject picture = new GameObject ("Picture");
+		picture.AddComponent<UITexture> ();
+		picture.AddComponent<playerTemp> ();
+		Engine.Wait (0.1f);
+		Assert.Equal ("util_pia.png", picture.GetComponent<UITexture> ().mainTexture.name);
+
+		// signed out, no picture is asked for
+		FB.StandInUser = "";
+		new GameObject ("Refused").AddComponent<playerTemp> ();
+		Engine.Wait (0.1f);
+		Assert.Equal (1, Engine.Log.Count (line => line.StartsWith ("[FB] API GET")));
+	}
+
+	[Fact]
 	public void SfsManagerSignsAUserUpOnlyOnce(){
 		Server = new SmartFoxStandInServer (0);
 		Server.Start ();
@@ -171,7 +187,7 @@ public class UtilityTests : GameWorld {
 		WaitUntil (() => Logged ("[Room: AliceRoom"));
 		Run ("gui Bob Room");
 		WaitUntil (() => Logged ("[Room: BobRoom"));
-		// the Bob Room button leaves room 2, Alice Room: the leave logs the user's id
+		// the Bob Room button leaves the room last joined, Alice Room: the leave logs the user's id
 		Assert.Contains (Manager._SmartFoxManager.SFS_Instance.MySelf.Id.ToString (), Engine.Log);
 		Assert.DoesNotContain (Manager._SmartFoxManager.SFS_Instance.JoinedRooms, r => r.Name == "AliceRoom");
 

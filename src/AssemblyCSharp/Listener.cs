@@ -134,7 +134,9 @@ namespace AssemblyCSharp {
         }
 
         public void onCreateRoomDone(RoomEvent eventObj) {
-            Debug.Log(eventObj.getData().getRoomOwner());
+            if (eventObj.getResult() == 0) {
+                Debug.Log(eventObj.getData().getRoomOwner());
+            }
         }
 
         public void onGetOnlineUsersDone(AllUsersEvent eventObj) {

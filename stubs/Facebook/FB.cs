@@ -71,8 +71,8 @@ public static class FB
         });
     }
 
-    // "/<id or me>[?fields=...]": the profile, named by its id; "<id>/friends": no friends; "<id>/picture" or
-    // fields=picture: a placeholder picture (Texture set). An optional "vX.Y/" version prefix is skipped.
+    // "/<id or me>[?fields=...]": the profile, named by its id (fields=picture adds the picture's url); "<id>/friends":
+    // no friends; "<id>/picture": a placeholder picture (Texture set). An optional "vX.Y/" version prefix is skipped.
     public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
         Debug.Log("[FB] API " + method + " " + query);
@@ -97,14 +97,15 @@ public static class FB
         Dictionary<string, object> profile = Dict("id", id, "name", id);
         if (!fields.Contains("picture")) return new FBResult(MiniJSON.Json.Serialize(profile));
         profile["picture"] = Dict("data", Dict("url", url));
-        return new FBResult(MiniJSON.Json.Serialize(profile), null, picture);
+        return new FBResult(MiniJSON.Json.Serialize(profile));
     }
 
     // A request dialog: logged and answered as sent to the ids given (none for a friend selector, there being no friends).
     public static void AppRequest(string message, string[] to, List<object> filters, string[] excludeIds, int? maxRecipients,
         string data, string title, FacebookDelegate callback)
     {
-        Debug.Log("[FB] AppRequest \"" + message + "\" to " + (to == null ? "(friend selector)" : string.Join(",", to)));
+        Debug.Log("[FB] AppRequest \"" + message + "\" to " + (to == null ? "(friend selector)" : string.Join(",", to))
+            + (filters == null ? "" : " filters " + MiniJSON.Json.Serialize(filters)));
         string request = (++requests).ToString();
         List<object> recipients = new List<object>(to ?? new string[0]);
         Engine.NextFrame(() => Answer("AppRequest", callback, new FBResult(Json("request", request, "to", recipients))));
