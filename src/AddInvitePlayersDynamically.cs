@@ -52,6 +52,8 @@ public class AddInvitePlayersDynamically : MonoBehaviour {
 				invitePlayers.Remove(pl);
 				Singleton<GameManagerNew>.instance.RestrictedToBeShownAvialable.Remove(players[counter].GetPlayerUserName());
 				players.Remove(players[counter]);
+				// With no row left, the next one starts again at the template's position.
+				if(invitePlayers.Count==0){CellGapBetweenRooms = 0;}
 				Destroy(i);
 				Destroy(playerName);
 				Singleton<GameManagerNew>.instance.RefreshLobby();

@@ -20,11 +20,12 @@ public class RoomMeta : MonoBehaviour {
         totalJoinedPlayers = joinedUsers;
         // Rooms hold two players, shown e.g. as 1/2.
         TotalPlayers.GetComponent<UILabel>().text = joinedUsers+"/2";
-        // A full room hides Join and leaves Spectate as it was. A room with space shows Join and
-        // hides Spectate.
+        // A full room hides Join and shows Spectate. A room with space shows Join and hides
+        // Spectate.
         if(totalJoinedPlayers>=2)
         {
             JoinButton.SetActive(false);
+            SpectateButton.SetActive(true);
         }
         else
         {

@@ -205,6 +205,10 @@ public class MultiplayerTests : GameRound {
 		Engine.Wait (1.1f);
 		Assert.Null (Find ("InvitePlayer(Clone)"));
 		Assert.Equal ("rejected", Await (alice, SFSEvent.PRIVATE_MESSAGE).Params ["message"]);
+		// with no row left, a new invitation's row is back at the top of the list
+		alice.Send (new InviteUsersRequest (new List<object> { alice.UserManager.GetUserByName ("bob") }, 100, Invitation ("PlayWithMe")));
+		WaitUntil (() => Find ("InvitePlayer(Clone)") != null);
+		Assert.Equal (0f, Find ("InvitePlayer(Clone)").transform.localPosition.y);
 		AssertNoScriptErrors ();
 	}
 
@@ -220,7 +224,9 @@ public class MultiplayerTests : GameRound {
 		SendMove (alice, "bob", "0-wQ-d1");
 		Await (alice, SFSEvent.ROOM_VARIABLES_UPDATE, "move");
 		WaitUntil (() => Find ("RoomsPanel/alice") != null);
-		Run ("RoomsPanel/alice SpectateThisRoom");
+		// the row was listed when alice made the room; updated as full, it offers Spectate
+		Run ("RoomsPanel/alice SetRoom 2");
+		Click ("RoomsPanel/alice/SpectateButton");
 		InGame ();
 		Engine.Wait (1.1f);
 		return bob;
