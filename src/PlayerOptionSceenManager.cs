@@ -131,8 +131,8 @@ public class PlayerOptionSceenManager : MonoBehaviour {
 			"Garry H.Sail","Celeion","Methews","Luis Fery","Andrew Gates","Wayle Bayn","Richard",
 				"Fernendo","Elijiah Watson" };
 		string[] y = new string[2];
-		int firstRoomIndex = Random.Range (1, 13);
-		int secondRoomIndex = Random.Range (1, 13);
+		int firstRoomIndex = Random.Range (0, 13);
+		int secondRoomIndex = Random.Range (0, 13);
 		if (firstRoomIndex == secondRoomIndex) {
 			secondRoomIndex = (secondRoomIndex+1)%13;
 		}

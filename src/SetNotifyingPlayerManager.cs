@@ -11,6 +11,8 @@ public class SetNotifyingPlayerManager : MonoBehaviour {
 
 	public void SetNotifyingPlayerPanel(AvailablePlayerMeta pl)
 	{
+		// A panel shown again drops the earlier panel's ticks and close.
+		CancelInvoke();
 		// Label starts at 15; first tick, one second later, shows 14.
 		secondsElapsed=14;
 		Timer.text="15";

@@ -132,6 +132,7 @@ public class YouPlayerDetailMeta : MonoBehaviour {
 	{		
 		TimeBar.GetComponent<UISlider>().value=1;
 		TimeLeft.GetComponent<UILabel>().text="20";
+		CancelInvoke("StartOpponentTimerWithDelay");
 		startTimer=false;
 		MyTurnLogo.SetActive (false);  
 		MyTurnDpFrameLogo.SetActive (false); 

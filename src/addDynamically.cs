@@ -50,7 +50,7 @@ public class addDynamically : MonoBehaviour {
             row.GetComponent<RoomMeta>().SetRoom(d.UserCount);
             row.GetComponent<RoomMeta>().RoomID = d.Id.ToString();
             row.gameObject.name = d.Name.ToString();
-            row.GetComponent<UISprite>().color = new Color(90, 90, 90, 255);
+            row.GetComponent<UISprite>().color = new Color(90f/255f, 90f/255f, 90f/255f, 1f);
             row.SetActive(true);
             CellGapBetweenRooms += 30;
             CreatedRooms.Add(row);
