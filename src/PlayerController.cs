@@ -20,26 +20,22 @@ public class PlayerController : MonoBehaviour {
 		{
 		
 			case GameManagerNew.GamePlayType.Real:
-			gameObject.AddComponent<_ChokerPlayer>();
-			_playerScript = GetComponent<_ChokerPlayer>();
+			_playerScript = gameObject.AddComponent<_ChokerPlayer>();
 			break;
 			
 			case GameManagerNew.GamePlayType.Dummy:
-			gameObject.AddComponent<_DummyUser>();
-			_playerScript = GetComponent<_DummyUser>();
+			_playerScript = gameObject.AddComponent<_DummyUser>();
 			
 			break;
 			
 			case GameManagerNew.GamePlayType.Spectator:
-			gameObject.AddComponent<_Spectator>();
-			_playerScript = GetComponent<_Spectator>();
+			_playerScript = gameObject.AddComponent<_Spectator>();
 			
 			break;
 			
 			case GameManagerNew.GamePlayType.Computer:
 			
-			gameObject.AddComponent<_BotPlayer>();
-			_playerScript = GetComponent<_BotPlayer>();
+			_playerScript = gameObject.AddComponent<_BotPlayer>();
 			
 			break;
 		}
@@ -59,26 +55,22 @@ public class PlayerController : MonoBehaviour {
 		{
 		
 			case GameManagerNew.GamePlayType.Real:
-			gameObject.AddComponent<_ChokerPlayer>();
-			_playerScript = GetComponent<_ChokerPlayer>();
+			_playerScript = gameObject.AddComponent<_ChokerPlayer>();
 			break;
 			
 			case GameManagerNew.GamePlayType.Dummy:
-			gameObject.AddComponent<_DummyUser>();
-			_playerScript = GetComponent<_DummyUser>();
+			_playerScript = gameObject.AddComponent<_DummyUser>();
 			
 			break;
 			
 			case GameManagerNew.GamePlayType.Spectator:
-			gameObject.AddComponent<_Spectator>();
-			_playerScript = GetComponent<_Spectator>();
+			_playerScript = gameObject.AddComponent<_Spectator>();
 			
 			break;
 			
 			case GameManagerNew.GamePlayType.Computer:
 			
-			gameObject.AddComponent<_BotPlayer>();
-			_playerScript = GetComponent<_BotPlayer>();
+			_playerScript = gameObject.AddComponent<_BotPlayer>();
 			
 			break;
 		}

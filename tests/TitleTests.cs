@@ -10,6 +10,9 @@ public class TitleTests : GameWorld {
 	public void UpdateMoneyAddsWhatWasLeftOnTheTableAndMovesTheLevel(){
 		StartTitle ("alice");
 		Manager._playerController.ChangeRole (GameManagerNew.GamePlayType.Real);
+		// the same role again: the player is the new component, not the one destroyed at the frame's end
+		Engine.Frame ();
+		Assert.True (Me != null);
 		Me.SetChokerLevel (50);
 		Manager.ActualMoney = 90000;
 

@@ -80,16 +80,16 @@ namespace UnityEngine
             return AddComponent(t);
         }
 
-        // A component destroyed earlier in this frame is no longer returned (so a replacement of the same type is found).
+        // As in Unity, a component destroyed earlier in this frame is still returned until the frame ends.
         public Component GetComponent(Type type)
         {
-            foreach (Component c in components) if (!c.destroyed && !c.dying && type.IsInstanceOfType(c)) return c;
+            foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type)
         {
-            foreach (Component c in components) if (!c.destroyed && !c.dying && c.GetType().Name == type) return c;
+            foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
             return null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)Engine.InChildren(this, typeof(T)); }
