@@ -84,6 +84,13 @@ public class LobbyTests : GameWorld {
 		Run ("slide Slider 0.25");
 		Assert.Equal ("2875", Text ("BuyInPanel/tobeSelected"));
 
+		// the high stakes' ranges follow the others: 20 to 400 times the small stake
+		Manager.SetIntegralBuyIn ("500K/1M");
+		Assert.Equal (10000000, Manager.SelectedBuyIn);
+		Manager.SetIntegralBuyIn ("5M/10M");
+		Assert.Equal (2000000000, Manager.currentSelectedBuyInMaxMoney);
+		Manager.SetIntegralBuyIn ("250M/500M");
+		Assert.Equal (5000000000, Manager.SelectedBuyIn);
 		Manager.SetIntegralBuyIn ("3/7");
 		Assert.Equal (10000000, Manager.SelectedBuyIn);
 	}
