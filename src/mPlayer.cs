@@ -22,7 +22,7 @@ public abstract class mPlayer : MonoBehaviour
 	private string UserName = string.Empty;
 
 	private string Password = "123";
-	private Texture PlayerDp = Resources.Load("defPic") as Texture;
+	private Texture PlayerDp;
 
 	public int PlayerNumber = 1;
 	private int pieceConversion;
@@ -46,6 +46,11 @@ public abstract class mPlayer : MonoBehaviour
 	public mPlayer()
 	{
 		Email = UserName + "@mail.example";
+	}
+	// The default picture is loaded here: Unity allows no load in a constructor or field initializer.
+	void Awake()
+	{
+		PlayerDp = Resources.Load("defPic") as Texture;
 	}
 	/// <summary>
 	/// ////////////////////////////Choker Money/////////////////////////////

@@ -13,6 +13,7 @@ public class TitleTests : GameWorld {
 		// the same role again: the player is the new component, not the one destroyed at the frame's end
 		Engine.Frame ();
 		Assert.True (Me != null);
+		Assert.Equal ("defPic", Me.getPlayerFB_DP ().name);
 		Me.SetChokerLevel (50);
 		Manager.ActualMoney = 90000;
 

@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly List<Object> destroyQueue = new List<Object>();
         static string pendingLevel;
         static int buildDepth;
+        internal static bool constructing; // a component's constructor (and field initializers) is running
         static List<Component> pendingBuild = new List<Component>();
         internal static double time;
         internal static int frameCount;
@@ -387,8 +388,10 @@ namespace UnityEngine
         static Component Create(GameObject g, Type t)
         {
             Component c;
+            constructing = true;
             try { c = (Component)Activator.CreateInstance(t, true); }
             catch (TargetInvocationException e) { LogException(e.InnerException ?? e); return null; }
+            finally { constructing = false; }
             Attach(g, c);
             return c;
         }

@@ -144,6 +144,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance)
         {
+            // Unity refuses a load from a constructor: the call fails with this error and gives nothing.
+            if (Engine.constructing) { Debug.LogError("UnityException: Load is not allowed to be called from a MonoBehaviour constructor (or instance field initializer), call it in Awake or Start instead."); return null; }
             Type t = systemTypeInstance == typeof(AudioClip) ? typeof(AudioClip) : typeof(Texture2D);
             string key = t.Name + ":" + path;
             Object o;
