@@ -194,6 +194,7 @@ public class ChokerPlayer : MonoBehaviour {
 		{
 			SetPlayerDp(www.texture);
 		}
+		www.Dispose();
 	}
 	
 	

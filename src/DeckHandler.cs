@@ -310,6 +310,9 @@ public class DeckHandler : MonoBehaviour {
 				
 			}
 
+			else if(opponentCards [OpponentCardIndexer].name.Contains("B")){
+				opponentCards [OpponentCardIndexer++].name += BotBishopPositions[BotBishopPositionIndexer++];
+			}
 			else{
 				
 				opponentCards [OpponentCardIndexer].name += BotPosition[OpponentCardIndexer++];
@@ -326,7 +329,7 @@ public class DeckHandler : MonoBehaviour {
 			 myCards [MyCardIndexer].SetActive(true);
 			myCards [MyCardIndexer++].GetComponent<UISprite>().spriteName = "Card";
 			opponentCards[OpponentCardIndexer].SetActive(true);
-			opponentCards[OpponentCardIndexer].GetComponent<UISprite>().spriteName = "Card";
+			opponentCards[OpponentCardIndexer++].GetComponent<UISprite>().spriteName = "Card";
 			
 		}
 		

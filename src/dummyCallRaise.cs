@@ -83,12 +83,14 @@ public class dummyCallRaise : MonoBehaviour {
 	{
 		// Pot is read back from the label Update last wrote, not from TotalPotMoney.
 		galbetroActualMoney = galbetroActualMoney + System.Convert.ToInt32(PotMoney.GetComponent<UILabel>().text);
+		TotalPotMoney = 0;
 		GameStatus.SetActive(true);
 		GameStatus.GetComponentInChildren<UILabel>().text = ("Player 2 Wins");
 	}
 	public void p21Fold ()
 	{
 		tormerixActualMoney = tormerixActualMoney + System.Convert.ToInt32(PotMoney.GetComponent<UILabel>().text);
+		TotalPotMoney = 0;
 		GameStatus.SetActive(true);
 		GameStatus.GetComponentInChildren<UILabel>().text = ("Player 1 Wins");
 	}

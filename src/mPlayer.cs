@@ -291,7 +291,7 @@ public abstract class mPlayer : MonoBehaviour
 	}
 	public void AddExtraPieceConversion()
 	{
-		canConvertPawn ++;
+		pieceConversion ++;
 	}
 	public int GetExtraPieceConversion()
 	{
@@ -313,13 +313,15 @@ public abstract class mPlayer : MonoBehaviour
         yield return wwwa;
 
         Dictionary<string, object> objJSON = Facebook.MiniJSON.Json.Deserialize(wwwa.text) as Dictionary<string, object>;
+        if (objJSON == null)
+            yield break;
         Dictionary<string, object> data = objJSON["data"] as Dictionary<string, object>;
         url = data["url"] as string;
         WWW www = new WWW(url);
 
         yield return www;
 
-        // On a download error the current picture, the default "defPic", stays in place.
+        // On a download error (of either request) the current picture, the default "defPic", stays in place.
         if (String.IsNullOrEmpty(www.error)) {
 			SetPlayerDp(www.texture);
         }

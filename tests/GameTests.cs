@@ -16,6 +16,9 @@ public class GameTests : GameRound {
 		Assert.Equal (2, Deck.MyCardIndexer);
 		Assert.Equal (2, Deck.OpponentCardIndexer);
 		Assert.True (State.isMyTurn && Find ("RealPlayerButtons").activeSelf);
+		// a spectator's deal: the rest of both hands face down
+		Deck.ShowAllCardsSpectator ();
+		Assert.True (Deck.opponentCards [4].activeSelf && Deck.opponentCards [4].GetComponent<UISprite> ().spriteName == "Card");
 		AssertNoScriptErrors ();
 	}
 

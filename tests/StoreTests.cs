@@ -72,6 +72,9 @@ public class StoreTests : GameWorld {
 		Run ("CartPanel AddTime");
 		Assert.Equal ("Extra Time Added Successfully", Note);
 		ServerHolds (0, 10000);
+		Me.SetChokerGolds (50);
+		Run ("CartPanel AddConvertPawn");
+		Assert.Equal (1, Me.GetExtraPieceConversion ());
 		AssertNoScriptErrors ();
 	}
 
