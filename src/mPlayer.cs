@@ -22,7 +22,7 @@ public abstract class mPlayer : MonoBehaviour
 	private string UserName = string.Empty;
 
 	private string Password = "123";
-	private Texture PlayerDp = Resources.Load("defPic") as Texture;
+	private Texture PlayerDp;
 
 	public int PlayerNumber = 1;
 	private int pieceConversion;
@@ -46,6 +46,11 @@ public abstract class mPlayer : MonoBehaviour
 	public mPlayer()
 	{
 		Email = UserName + "@mail.example";
+	}
+	// The default picture is loaded here: Unity allows no load in a constructor or field initializer.
+	void Awake()
+	{
+		PlayerDp = Resources.Load("defPic") as Texture;
 	}
 	/// <summary>
 	/// ////////////////////////////Choker Money/////////////////////////////
@@ -286,7 +291,7 @@ public abstract class mPlayer : MonoBehaviour
 	}
 	public void AddExtraPieceConversion()
 	{
-		canConvertPawn ++;
+		pieceConversion ++;
 	}
 	public int GetExtraPieceConversion()
 	{
@@ -308,13 +313,15 @@ public abstract class mPlayer : MonoBehaviour
         yield return wwwa;
 
         Dictionary<string, object> objJSON = Facebook.MiniJSON.Json.Deserialize(wwwa.text) as Dictionary<string, object>;
+        if (objJSON == null)
+            yield break;
         Dictionary<string, object> data = objJSON["data"] as Dictionary<string, object>;
         url = data["url"] as string;
         WWW www = new WWW(url);
 
         yield return www;
 
-        // On a download error the current picture, the default "defPic", stays in place.
+        // On a download error (of either request) the current picture, the default "defPic", stays in place.
         if (String.IsNullOrEmpty(www.error)) {
 			SetPlayerDp(www.texture);
         }
