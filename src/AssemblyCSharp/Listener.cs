@@ -47,18 +47,18 @@ namespace AssemblyCSharp {
 
         public void onConnectDone(ConnectEvent eventObj) {
             print(eventObj.getResult());
-            // Results 0 and 8 are handled identically and both report the connection as up. Result
-            // 9 is the only code that ends a match or schedules a retry, and any other result is
-            // printed and otherwise ignored.
-            if (eventObj.getResult() == 0) {
+            // SUCCESS and SUCCESS_RECOVERED are handled identically and both report the connection
+            // as up. CONNECTION_ERROR_RECOVERABLE is the only code that ends a match or schedules a
+            // retry, and any other result is printed and otherwise ignored.
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 Debug.Log("onConnectDone : " + eventObj.getResult());
                 this.m_appwarp.GetComponent<AppWarpController>().OnConnected();
             }
-            if (eventObj.getResult() == 8) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS_RECOVERED) {
                 Debug.Log("onConnectDone : " + eventObj.getResult());
                 this.m_appwarp.GetComponent<AppWarpController>().OnConnected();
             }
-            if (eventObj.getResult() == 9) {
+            if (eventObj.getResult() == WarpResponseResultCode.CONNECTION_ERROR_RECOVERABLE) {
                 // Inside a room the match is ended at once instead of retrying. This needs an
                 // active GameObject named "GameScene" that carries a GameSceneManager.
                 if (this.m_appwarp.isInRoom) {
@@ -91,7 +91,7 @@ namespace AssemblyCSharp {
         }
 
         public void onJoinLobbyDone(LobbyEvent eventObj) {
-            if (eventObj.getResult() == 0) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 Debug.Log("onJoinLobbyDone : " + eventObj.getResult());
                 this.m_appwarp.OnJoinedLobby();
                 this.state = 1;
@@ -105,9 +105,9 @@ namespace AssemblyCSharp {
 
         public void onSubscribeLobbyDone(LobbyEvent eventObj) {
             Debug.Log("onSubscribeLobbyDone : " + eventObj.getResult());
-            // The controller is told only on result 0, although the result is logged in every
+            // The controller is told only on SUCCESS, although the result is logged in every
             // case.
-            if (eventObj.getResult() == 0) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 this.m_appwarp.OnSubscribeLobbyDone();
             }
         }
@@ -134,7 +134,7 @@ namespace AssemblyCSharp {
         }
 
         public void onCreateRoomDone(RoomEvent eventObj) {
-            if (eventObj.getResult() == 0) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 Debug.Log(eventObj.getData().getRoomOwner());
             }
         }
@@ -170,7 +170,7 @@ namespace AssemblyCSharp {
 
         public void onSubscribeRoomDone(RoomEvent eventObj) {
             print("subscribing room: " + eventObj.getResult());
-            if (eventObj.getResult() == 0) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 Debug.Log("onSubscribeRoomDone");
                 this.m_appwarp.OnSubscribeRoomDone();
             }
@@ -183,7 +183,7 @@ namespace AssemblyCSharp {
         public void onJoinRoomDone(RoomEvent eventObj) {
             // A failed join only logs its result code and leaves state untouched, so sending stays
             // blocked if nothing was joined before.
-            if (eventObj.getResult() == 0) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 print("room joined, name is: " + eventObj.getData().getName());
                 this.m_appwarp.OnJoinedRoom();
                 this.state = 1;
@@ -216,7 +216,7 @@ namespace AssemblyCSharp {
         }
 
         public void onUpdatePropertyDone(LiveRoomInfoEvent eventObj) {
-            if (eventObj.getResult() == 0) {
+            if (eventObj.getResult() == WarpResponseResultCode.SUCCESS) {
                 this.Log("UpdateProperty event received with success status");
             }
             else {
