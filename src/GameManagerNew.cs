@@ -364,7 +364,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 			// becomes only the buy-in; UpdateMoney later adds the result back onto ActualMoney.
 			ActualMoney = ActualMoney-SelectedBuyIn;
 			print(ActualMoney);
-			_playerController._playerScript.SetChokerMoney (Convert.ToDouble(SelectedBuyIn));
+			_playerController._playerScript.SetChokerMoney (SelectedBuyIn);
 			LoadScreen ("Game");
 		}
 		else{
@@ -391,7 +391,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 			ActualMoney = _playerController._playerScript.GetPlayerMoney ();
 			ActualMoney = ActualMoney - SelectedBuyIn;
 			print (ActualMoney);
-			_playerController._playerScript.SetChokerMoney (Convert.ToDouble (SelectedBuyIn));
+			_playerController._playerScript.SetChokerMoney (SelectedBuyIn);
 			hasJoinedRoom = true;
 
 		}

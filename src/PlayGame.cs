@@ -38,7 +38,7 @@ public class PlayGame : GameState {
 
 		// The bot mode is recognised by the runtime type name of currentGame. It is switched on in
 		// both scripts before InitiateGame runs.
-		if(((object)currentGame).GetType().ToString().Equals("PlayWithComputer") || ((object)currentGame).GetType().ToString().Equals("PlayWithDummy"))
+		if(currentGame.GetType().ToString().Equals("PlayWithComputer") || currentGame.GetType().ToString().Equals("PlayWithDummy"))
 		{
 			GameObject.Find("Script1").SendMessage("EnablePlayWithBot");
 			GameObject.Find("Script2").SendMessage("EnablePlayWithBot");

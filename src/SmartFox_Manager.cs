@@ -102,20 +102,20 @@ public partial class SmartFox_Manager : MonoBehaviour {
 					}
 				}else if (changedVars.Contains ("move")) {
 					Dictionary<string,object> moveData =
-								MiniJSON.Json.Deserialize (((UserVariable)room.GetVariable ("move")).Value.ToString ()) as Dictionary<string,object>;
+								MiniJSON.Json.Deserialize (room.GetVariable ("move").Value.ToString ()) as Dictionary<string,object>;
 					string nextTurn = moveData ["TurnOfPlayer"] as string;
 					Debug.Log (nextTurn);
 					if (nextTurn != null && nextTurn != string.Empty) {
 						if (nextTurn.Equals (GameManagerNew.instance._playerController._playerScript.GetPlayerUserName ())) {
-							GameManagerNew.instance.MessageReceived (GameManagerNew.instance.invitedPlayerName, ((UserVariable)room.GetVariable ("move")).Value.ToString ());
+							GameManagerNew.instance.MessageReceived (GameManagerNew.instance.invitedPlayerName, room.GetVariable ("move").Value.ToString ());
 							Debug.Log ("move changed");
 						} else if (IsSpectating ()) {
-							SpectatorMove (((UserVariable)room.GetVariable ("move")).Value.ToString ());
+							SpectatorMove (room.GetVariable ("move").Value.ToString ());
 						}
 					}
 				}
 
-			}else if(room!=null && (bool)((UserVariable)room.GetVariable (ReservedRoomVariables.RV_GAME_STARTED)).Value){
+			}else if(room!=null && (bool)room.GetVariable (ReservedRoomVariables.RV_GAME_STARTED).Value){
 				foreach (User eachUser in room.UserList) {
 					if (eachUser.Name.Equals (GameManagerNew.instance._playerController._playerScript.GetPlayerUserName ())) {
 						if (eachUser.PlayerId == 1) {
@@ -243,7 +243,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 		} else {
 
 			Debug.Log ("Successfully logged in to lobby");
-			SFS_Instance.Send (new JoinRoomRequest ((object)LobbyRoomName));
+			SFS_Instance.Send (new JoinRoomRequest (LobbyRoomName));
 			GameManagerNew.instance.OnConnected();
 		}
 	}
@@ -270,7 +270,7 @@ public partial class SmartFox_Manager : MonoBehaviour {
 			ISFSArray data = sfsParams.GetSFSArray("PlayerData");
 			if(data!=null){
 			for (int i = 0; i < data.Size (); i++) {
-					ISFSObject player=(ISFSObject)data.GetSFSObject(i);
+					ISFSObject player=data.GetSFSObject(i);
 						if(player.GetUtfString("username").Equals(GameManagerNew.instance._playerController._playerScript.GetPlayerUserName())){
 							GameManagerNew.instance._playerController._playerScript.SetChokerMoney(player.GetDouble("money"));
 							GameManagerNew.instance._playerController._playerScript.SetChokerLevel(player.GetInt("trophies"));

@@ -199,16 +199,16 @@ public class YouPlayerDetailMeta : MonoBehaviour {
 		// 12,345 shows "12.3K". Under 10,000 the full number is shown with separators, e.g.
 		// "9,500".
 		if (chokerPlayer.GetPlayerMoney () >= 10000 && chokerPlayer.GetPlayerMoney () < 1000000) { //10K to 999K
-			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 1000;
+			double numberToDisplay = chokerPlayer.GetPlayerMoney () / 1000;
 			Score.text = string.Format ("{0:n1}", numberToDisplay) + "K";
 		}			
 		else if (chokerPlayer.GetPlayerMoney () >= 1000000 && chokerPlayer.GetPlayerMoney () < 1000000000) {//1M to 999M
 			// 2,500,000 shows "2.5M".
-			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 1000000;
+			double numberToDisplay = chokerPlayer.GetPlayerMoney () / 1000000;
 			Score.text = string.Format ("{0:n1}", numberToDisplay) + "M";
 		}			
 		else if (chokerPlayer.GetPlayerMoney () >= 1000000000) {		//1B and more
-			double numberToDisplay = (double)chokerPlayer.GetPlayerMoney () / 1000000000;
+			double numberToDisplay = chokerPlayer.GetPlayerMoney () / 1000000000;
 			Score.text = string.Format ("{0:n1}", numberToDisplay) + "B";
 		}			
 		else {
