@@ -370,8 +370,7 @@ public class PiecePlaceState : GameState
 		k.PlayersPlacedPieces=(k.PlayersPlacedPieces+SelectedPiece+Position+";");
 
 		Singleton<GameManagerNew>.instance.audio.PlayOneShot(PiecePlacementSound);
-		string SlectedPieceName=SelectedPiece;
-		GameObject.Find("Script2").SendMessage("SetPieceIndiv",SlectedPieceName+Position);
+		GameObject.Find("Script2").SendMessage("SetPieceIndiv",SelectedPiece+Position);
 		Destroy(Deck.GetComponent<DeckHandler>().opponentCards[opponentCardIndex]);
 		opponentCardsDestroyed[opponentCardIndex]=0;
 		currentGame.GetOpponentMove();

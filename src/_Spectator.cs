@@ -126,8 +126,7 @@ public class _Spectator : mPlayer
 	}
 	private void PlacePieceOnBoard(string sender, int opponentCardIndex, string SelectedPiece, string Position)
 	{
-		string PieceType = SelectedPiece;
-		GameObject.Find("Script2").SendMessage("SetPieceIndiv", PieceType +Position );
+		GameObject.Find("Script2").SendMessage("SetPieceIndiv", SelectedPiece +Position );
 		DeckHandler deck = GameObject.Find("GameScene").GetComponent<GameSceneManager>().Deck.GetComponent<DeckHandler>();
 		if(sender.Equals(Player1.GetPlayerUserName()))
 		{
@@ -146,7 +145,7 @@ public class _Spectator : mPlayer
 	}
 	private void PieceMovement(string move)
 	{
-		GameObject.Find("Script2").SendMessage("EngineAnswer",move.ToString());
+		GameObject.Find("Script2").SendMessage("EngineAnswer",move);
 	}
 	public void CheckMateHandler(int status)
 	{

@@ -45,9 +45,7 @@ public class fbTestingScript : MonoBehaviour {
 	private void NameCallBack(FBResult result)
 	{
 		IDictionary dict = Json.Deserialize(result.Text) as IDictionary;        
-        string dict2 = dict["name"].ToString();
-		mPlayer tempPlayer = currentPlayer;
-		tempPlayer.SetPlayerFullName(dict2);
+		currentPlayer.SetPlayerFullName(dict["name"].ToString());
 	}	
 	/// <summary>
 	/// The component stays disabled until FB.Init reports back. SetInit then re-enables it and
@@ -155,8 +153,7 @@ public class fbTestingScript : MonoBehaviour {
 	{
 		// Expects "data" to be a list of objects, each with "id" and "name".
 		Dictionary<string, object> resJson  = (MiniJSON.Json.Deserialize(res.Text) as Dictionary<string, object>);
-		object obj = resJson["data"];
-		List<object> list = (List<object>) obj;
+		List<object> list = (List<object>) resJson["data"];
 		foreach (object item in list){
 			Singleton<GameManagerNew>.instance.MyFacebookFriendsGamePlayers.Add(((Dictionary<string, object>)item)["id"].ToString(),((Dictionary<string, object>)item)["name"].ToString());
 		}

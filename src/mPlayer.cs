@@ -285,8 +285,7 @@ public abstract class mPlayer : MonoBehaviour
 	{
 		IDictionary dict = Json.Deserialize(result.Text) as IDictionary;        
         // Expects the Graph response to carry a "name" field.
-        string dict2 = dict["name"].ToString();
-		SetPlayerFullName(dict2);
+		SetPlayerFullName(dict["name"].ToString());
 
 	}
 	public void AddExtraPieceConversion()
