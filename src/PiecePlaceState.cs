@@ -325,8 +325,8 @@ public class PiecePlaceState : GameState
 	{
 		if(selectedPiece.name.Contains("p"))
 		{
-			int x=System.Convert.ToInt32(plane.name.Split('_')[1][1].ToString());
-			if(x==2)
+			int rank=System.Convert.ToInt32(plane.name.Split('_')[1][1].ToString());
+			if(rank==2)
 			{
 				Debug.Log("valid");
 			
@@ -341,9 +341,9 @@ public class PiecePlaceState : GameState
 	public void PlacePieceOnBoard(GameObject SelectedPiece,string Position)
 	{
 		isFirstTime=true;
-		GameManagerNew k=Singleton<GameManagerNew>.instance;
+		GameManagerNew gm=Singleton<GameManagerNew>.instance;
 		// Appends e.g. "wNc1;" to the running record of placements.
-		k.PlayersPlacedPieces=(k.PlayersPlacedPieces+SelectedPiece.name+Position+";");
+		gm.PlayersPlacedPieces=(gm.PlayersPlacedPieces+SelectedPiece.name+Position+";");
 
 		Singleton<GameManagerNew>.instance.audio.PlayOneShot(PiecePlacementSound);
 		string SlectedPieceName=SelectedPiece.name;
@@ -366,8 +366,8 @@ public class PiecePlaceState : GameState
 	{
 		isFirstTime=true;
 		Debug.Log("placing piece");
-		GameManagerNew k=Singleton<GameManagerNew>.instance;
-		k.PlayersPlacedPieces=(k.PlayersPlacedPieces+SelectedPiece+Position+";");
+		GameManagerNew gm=Singleton<GameManagerNew>.instance;
+		gm.PlayersPlacedPieces=(gm.PlayersPlacedPieces+SelectedPiece+Position+";");
 
 		Singleton<GameManagerNew>.instance.audio.PlayOneShot(PiecePlacementSound);
 		GameObject.Find("Script2").SendMessage("SetPieceIndiv",SelectedPiece+Position);

@@ -127,18 +127,18 @@ public class PlayerOptionSceenManager : MonoBehaviour {
 	}
 
 	void CreateDummyRooms(){
-		string[] x=new string[13] { "Muller Nesson", "David Wine","William Berd","Elen Stefen",
+		string[] dummyNames=new string[13] { "Muller Nesson", "David Wine","William Berd","Elen Stefen",
 			"Garry H.Sail","Celeion","Methews","Luis Fery","Andrew Gates","Wayle Bayn","Richard",
 				"Fernendo","Elijiah Watson" };
-		string[] y = new string[2];
+		string[] dummyRoomNames = new string[2];
 		int firstRoomIndex = Random.Range (0, 13);
 		int secondRoomIndex = Random.Range (0, 13);
 		if (firstRoomIndex == secondRoomIndex) {
 			secondRoomIndex = (secondRoomIndex+1)%13;
 		}
-		y [0] = x [firstRoomIndex];
-		y [1] = x [secondRoomIndex];
-		RoomsPanel.GetComponent<addDynamically>().CreateDynamicDummyRooms(y,Singleton<GameManagerNew>.instance.currentStake);
+		dummyRoomNames [0] = dummyNames [firstRoomIndex];
+		dummyRoomNames [1] = dummyNames [secondRoomIndex];
+		RoomsPanel.GetComponent<addDynamically>().CreateDynamicDummyRooms(dummyRoomNames,Singleton<GameManagerNew>.instance.currentStake);
 	}
 
 	void SetDummyRoomsName(){
