@@ -189,8 +189,8 @@ public class PlayWithComputer : CurrentGame {
 	public override void SendRemoteMove (params object[] move)
 	{
 		if(move[0].ToString().Equals("bot")){
-			// Only the first bot move after each human move switches the panels. Line 424 rearms
-			// this.
+			// Only the first bot move after each human move switches the panels. The human's
+			// next move rearms this.
 			if(isFirstMove){
 				isFirstMove = false;
 				_GameSceneManager.YouPlayerPanel.GetComponent<YouPlayerDetailMeta>().Check.SetActive (false);
