@@ -95,16 +95,16 @@ public class PlayWithReal : CurrentGame
         double player2Money = gsm.YouPlayerPanel.GetComponent<YouPlayerDetailMeta>().chokerPlayer.GetPlayerMoney();
         double PotMoney = gsm.TotalPotMoney;
         int myCardIndexer = gsm.Deck.GetComponent<DeckHandler>().MyCardIndexer;
-        int[] P01;
-        int[] P02;
+        int[] myRemovedCards;
+        int[] opponentRemovedCards;
         if (mode.Equals(3))
         {
-            P01 = (int[])move[1];
-            P02 = (int[])move[2];
+            myRemovedCards = (int[])move[1];
+            opponentRemovedCards = (int[])move[2];
         }
         else
         {
-            P01 = P02 = null;
+            myRemovedCards = opponentRemovedCards = null;
         }
 
         var toReturn = new System.Collections.Generic.Dictionary<string, object>();
@@ -119,8 +119,8 @@ public class PlayWithReal : CurrentGame
             toReturn.Add("OpponentTimeLeft", GameObject.Find("GameScene").GetComponent<GameSceneManager>().YouPlayerPanel.GetComponent<YouPlayerDetailMeta>().currentTime);
             toReturn.Add("Player1Money", player1Money);
             toReturn.Add("Player2Money", player2Money);
-            toReturn.Add("Player1RemovedCards", P01);
-            toReturn.Add("Player2RemovedCards", P02);
+            toReturn.Add("Player1RemovedCards", myRemovedCards);
+            toReturn.Add("Player2RemovedCards", opponentRemovedCards);
         }
         else
         {
@@ -128,8 +128,8 @@ public class PlayWithReal : CurrentGame
             toReturn.Add("OpponentTimeLeft", GameObject.Find("GameScene").GetComponent<GameSceneManager>().MePlayerPanel.GetComponent<MePlayerMeta>().currentTime);
             toReturn.Add("Player1Money", player2Money);
             toReturn.Add("Player2Money", player1Money);
-            toReturn.Add("Player1RemovedCards", P02);
-            toReturn.Add("Player2RemovedCards", P01);
+            toReturn.Add("Player1RemovedCards", opponentRemovedCards);
+            toReturn.Add("Player2RemovedCards", myRemovedCards);
         }
         toReturn.Add("TurnOfPlayer", GameManagerNew.instance.OpponentChokerPlayer._playerScript.GetPlayerUserName());
         toReturn.Add("CurrentMove", message);
