@@ -454,8 +454,6 @@ namespace UnityEngine
         {
             if (Object.IsNull(o)) return;
             if (o is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
-            Component c = o as Component;
-            if (c != null) c.dying = true;
             if (!destroyQueue.Contains(o)) destroyQueue.Add(o);
         }
 

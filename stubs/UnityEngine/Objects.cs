@@ -124,7 +124,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        internal bool awoken, dying, pending;
+        internal bool awoken, pending;
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go == null ? null : go.transform; } }
